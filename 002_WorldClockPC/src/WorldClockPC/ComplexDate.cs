@@ -1,0 +1,64 @@
+using System;
+
+namespace WorldClockPC
+{
+	public class ComplexDate
+	{
+		private Months month;
+		private Days day;
+		private int? dayCountFromStart;
+		private int? dayCountFromEnd;
+		private int hour;
+
+		public ComplexDate(Months month, Days day, int? dayCountFromStart, int? dayCountFromEnd, int hour)
+		{
+			this.month = month;
+			this.day = day;
+			this.dayCountFromStart = dayCountFromStart;
+			this.dayCountFromEnd = dayCountFromEnd;
+			this.hour = hour;
+		}
+
+		/// <summary>
+		/// Start and end rules are resolved separately for each year, so the result depends on the
+		/// year passed in. The hour is added only after the day is found.
+		/// </summary>
+		public DateTime GetDateTime(int year)
+		{
+			int d = (int) day + 1;
+			int m = (int) month + 1;
+			int daysInMonth = DateTime.DaysInMonth(year, m);
+
+			// A null dayCountFromEnd means counting from the 1st of the month. dayCountFromStart
+			// must then be non-null, or the cast throws.
+			if (dayCountFromEnd == null)
+			{
+				DateTime date = new DateTime(year, m, 1);
+
+				d *= (int)dayCountFromStart;
+
+				int firstDayOfWeek = (int)date.DayOfWeek;
+				int dayCount = d - firstDayOfWeek;
+
+				date = date.AddDays(dayCount);
+				date = date.AddHours((double) hour);
+
+				return date;
+			}
+			else
+			{
+				// Otherwise counting starts from the month's last day and moves backwards.
+				DateTime date = new DateTime(year, m, daysInMonth);
+				d *= (int) dayCountFromEnd;
+
+				int lastDayOfWeek = (int) date.DayOfWeek;
+				int dayCount = d - (7 - lastDayOfWeek);
+
+				date = date.Subtract(new TimeSpan(dayCount, 0, 0, 0));
+				date = date.AddHours((double) hour);
+
+				return date;
+			}
+		}
+	}
+}

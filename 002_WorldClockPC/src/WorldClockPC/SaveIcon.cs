@@ -1,0 +1,47 @@
+using Bliss;
+
+namespace WorldClockPC
+{
+	public class SaveIcon
+	{
+		public SaveIcon()
+		{
+		}
+
+		public static void Activate()
+		{
+			enabled = true;
+			count = 0;
+		}
+
+		public static void Update()
+		{
+			if(!enabled) return;
+
+			float alpha;
+
+			int fadeInFramesMax = 25;
+			
+			count++;
+
+			// Alpha climbs over the first 25 frames, then 1 - count/25 is zero or below, so frames
+			// 26 to 50 draw fully transparent.
+			if(count <= fadeInFramesMax)
+				alpha = (float)count / (float)fadeInFramesMax;
+			else
+				alpha = 1 - ((float)count / (float)fadeInFramesMax);
+
+			BlissCommandSet.Graphics.SetColor(255,255,255);
+			BlissCommandSet.Graphics.SetAlpha(alpha);
+
+			// Disabling at countMax ends the icon after 50 frames until Activate is called again.
+			if(count == countMax)
+				enabled = false;
+		}
+
+		private static bool enabled;
+		private static int count;
+
+		private const int countMax = 50;
+	}
+}
