@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using BliXNA;
+using static BlissCommandSet.BliXNA;
 
 namespace BlissCommandSet
 {

@@ -37,7 +37,8 @@ namespace WorldClockPC
 
 				d *= (int)dayCountFromStart;
 
-				int firstDayOfWeek = (int)date.DayOfWeek;
+				// Monday counts 1 and Sunday 7, so a month that starts on a Sunday has it as its first.
+				int firstDayOfWeek = ((int)date.DayOfWeek + 6) % 7 + 1;
 				int dayCount = d - firstDayOfWeek;
 
 				date = date.AddDays(dayCount);

@@ -2,7 +2,6 @@ using System;
 using BlissCommandSet;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using BlissfulDSA;
 
 namespace WorldClockPC
 {

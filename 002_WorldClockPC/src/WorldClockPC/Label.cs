@@ -1,4 +1,4 @@
-using Bliss;
+using BlissCommandSet;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -146,10 +146,10 @@ namespace WorldClockPC
 			BlissCommandSet.Graphics.SetAlpha(0.5f * (1 - snapBackProgress));
 
 			if(centred)
-				BlissCommandSet.Graphics.DrawRoundedRect(position.X - 6 - (float)width / 2, position.Y - 11, (float)width + 12,22,5);
+				BlissCommandSet.Graphics.DrawRoundedRect(position.X - 6 - (float)width / 2, position.Y - 11, (float)width + 12,22,5, true);
 			else
 			{
-				BlissCommandSet.Graphics.DrawRoundedRect(position.X - 6, position.Y, (float)width + 12,22,5);
+				BlissCommandSet.Graphics.DrawRoundedRect(position.X - 6, position.Y, (float)width + 12,22,5, true);
 				BlissCommandSet.BliXNA.SetFont(WorldDrawControl.fontTiny);
 				WorldDrawControl.DrawOutlinedText(ref countryName, (int)position.X, (int)position.Y - 12);
 			}

@@ -1,4 +1,4 @@
-using Bliss;
+using BlissCommandSet;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -106,7 +106,7 @@ namespace WorldClockPC
 				&& cursorPos.Y > locationpopupBorder.Top && cursorPos.Y < locationpopupBorder.Bottom)
 				{
 					BlissCommandSet.Graphics.SetColor(16, 39, 95);
-					BlissCommandSet.Graphics.DrawRect(locationpopupBorder);
+					BlissCommandSet.Graphics.DrawRect(locationpopupBorder, true);
 
 					BlissCommandSet.Graphics.SetColor(47, 103, 180);
 					BlissCommandSet.Graphics.DrawRect(locationpopupBorder, false);

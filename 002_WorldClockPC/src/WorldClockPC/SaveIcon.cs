@@ -1,4 +1,4 @@
-using Bliss;
+using BlissCommandSet;
 
 namespace WorldClockPC
 {

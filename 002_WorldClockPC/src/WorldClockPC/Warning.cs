@@ -1,4 +1,4 @@
-using Bliss;
+using BlissCommandSet;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace WorldClockPC

@@ -5,7 +5,6 @@ using BlissCommandSet;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Audio;
 using System.Diagnostics;
 using System.IO;
 using Microsoft.Xna.Framework.Content;
@@ -346,7 +345,7 @@ namespace WorldClockPC
             loadData();
             if (!mbConfigFileLoaded)
             {
-                Country country = World.FindCountryFromISOCode("US");
+                Country country = World.FindCountryFromISOCode("Us");
                 maLocations[currentLocationIndex] = new MyLocation(country.Capital);
             }
 
@@ -444,7 +443,7 @@ namespace WorldClockPC
 
             SaveIcon.Update();
 
-            Graphics.RenderWorld();
+            Graphics.RenderWorld(null);
 
             // The first-run dialog takes precedence, and setting mbStartShown here suppresses the
             // start dialog on that same frame.
@@ -1063,7 +1062,7 @@ namespace WorldClockPC
             //Adds a glow around the sun to look nice and stylish.
 	        if (style == styles.NaturalColor)
             {
-                Graphics.SetBlend(Graphics.BlendModes.eBlendAlphaAdd);
+                Graphics.SetBlend(Graphics.BlendModes.Additive);
                 Graphics.SetColor(150, 200, 255);
                 Graphics.DrawImage(ref sunLight, sunPos+OffsetImage);
             
@@ -1113,7 +1112,7 @@ namespace WorldClockPC
             Pos = mappingOffset;
             Pos.X += ViewOffsetScaled;
 
-            Graphics.SetBlend(Graphics.BlendModes.eBlendAlphaTrans);
+            Graphics.SetBlend(Graphics.BlendModes.Alpha);
             Graphics.Color(Color.White);
             Graphics.DrawImage(ref earthImages[(int)style], Pos+OffsetImage);
 
@@ -1145,7 +1144,7 @@ namespace WorldClockPC
                     Graphics.SetColor(245, 250, 255);
                     break;
             }
-            Graphics.SetBlend(Graphics.BlendModes.eBlendAlphaAdd);
+            Graphics.SetBlend(Graphics.BlendModes.Additive);
 
             Graphics.DrawImage(ref sunLight, sunPos+OffsetImage);
             if (sunPos.X != 0)
@@ -1153,7 +1152,7 @@ namespace WorldClockPC
                 Graphics.DrawImage(ref sunLight, sunPos + tmp + OffsetImage);
             }
 
-            Graphics.SetBlend(Graphics.BlendModes.eBlendAlphaTrans);
+            Graphics.SetBlend(Graphics.BlendModes.Alpha);
             //day/night overlay
             if (!mbCentreMoving && fade == null || mbMakeDarkFirstFrame)
             {
@@ -1165,16 +1164,16 @@ namespace WorldClockPC
             Graphics.SetScale(ScaleImage*2);
             Graphics.SetColor(Color.White);
             // display light-side
-            Graphics.SetBlend(Graphics.BlendModes.eBlendMultLight);
+            Graphics.SetBlend(Graphics.BlendModes.Multiply);
             Graphics.DrawImage(ref sunShade, sunPos2);
             
             Graphics.SetScale(ScaleImage);
         	
             
-            Graphics.SetBlend(Graphics.BlendModes.eBlendAlphaTrans);
+            Graphics.SetBlend(Graphics.BlendModes.Alpha);
             if(mbDisplayBorders)
             {
-                Graphics.SetBlend(Graphics.BlendModes.eBlendMultLight);
+                Graphics.SetBlend(Graphics.BlendModes.Multiply);
                 Graphics.SetColor(Color.White);
 
                 Graphics.DrawImage(ref internationalBorders, Pos+OffsetImage);
@@ -1195,7 +1194,7 @@ namespace WorldClockPC
 
             // show all cities on the earth image
             Graphics.SetScale(Vector2.One);
-            Graphics.SetBlend(Graphics.BlendModes.eBlendAlphaTrans);
+            Graphics.SetBlend(Graphics.BlendModes.Alpha);
             
             if(ScreensaverMode != ScreensaverModes.screensaver || mbDisplayCities)
             {
@@ -1722,7 +1721,7 @@ namespace WorldClockPC
             }
 
             Graphics.SetColor(Color.White);
-            Graphics.SetBlend(Graphics.BlendModes.eBlendAlphaTrans);
+            Graphics.SetBlend(Graphics.BlendModes.Alpha);
 
             if (ScreensaverMode == ScreensaverModes.screensaver)
             {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using TimeZoneMapLib;
 
 namespace WorldClockPC
 {
@@ -141,7 +140,7 @@ namespace WorldClockPC
                 mainForm.worldDrawControl1.LocationSelectedFromList(selectedCountry.Locations[locationListBox.SelectedIndex]);
             }
 
-            MainForm.StatusLabel.Text = "";
+            mainForm.StatusLabel.Text = "";
             this.Close();
         }
 
