@@ -1002,8 +1002,9 @@ namespace BlissCommandSet
 
         private static void updateCurrentState(DrawObjectTypes primitive, bool forceEnqueue)
         {
-            // Closes the pending point, poly or line batch when the primitive type changes, or
-            // when forceEnqueue is set. This keeps queue order matching call order across types.
+            // Closes the pending point, poly or line batch when the primitive type or the blend
+            // changes, or when forceEnqueue is set. This keeps queue order matching call order
+            // across types, and each batch to one blend.
             int objectIndex = DrawObject.CurrentIndex;
 
             gmPrimitiveCache = gmPrimitive;
@@ -1011,7 +1012,7 @@ namespace BlissCommandSet
             gmPrimitive = primitive;
 
             // object changed, enqueue object
-            if (gmPrimitive != gmPrimitiveCache || forceEnqueue)
+            if (gmPrimitive != gmPrimitiveCache || gmBlendMode != gmBlendModeCache || forceEnqueue)
             {
                 if (currentPointObject != null)
                 {

@@ -99,8 +99,20 @@ namespace Microsoft.Xna.Framework.Graphics
         {
             CheckBegun();
             Rectangle source = sourceRectangle ?? new Rectangle(0, 0, texture.Width, texture.Height);
+            // Opaque white at scale 1 draws the texture itself; anything else a kept copy.
+            System.Drawing.Bitmap bitmap = texture.Bitmap;
+            Vector2 done = Vector2.One;
+            if (color != Color.White || scale != Vector2.One)
+            {
+                Texture2D.Prepared copy = texture.Prepare(color, scale);
+                bitmap = copy.Bitmap;
+                done = new Vector2((float)bitmap.Width / texture.Width, (float)bitmap.Height / texture.Height);
+            }
             using (System.Drawing.Drawing2D.Matrix m = new System.Drawing.Drawing2D.Matrix())
             {
+                // The copy's pixels are mapped back onto the source's before the sprite's own
+                // transform.
+                m.Scale(1f / done.X, 1f / done.Y, MatrixOrder.Append);
                 // A flip mirrors the texture inside the sprite's own rectangle.
                 if ((effects & SpriteEffects.FlipHorizontally) != 0)
                 {
@@ -119,8 +131,9 @@ namespace Microsoft.Xna.Framework.Graphics
                 m.Multiply(transform, MatrixOrder.Append);
                 device.Surface.Transform = m;
             }
-            device.Surface.DrawImage(texture.Tinted(color), new System.Drawing.Rectangle(0, 0, source.Width, source.Height),
-                source.X, source.Y, source.Width, source.Height, System.Drawing.GraphicsUnit.Pixel);
+            device.Surface.DrawImage(bitmap, new System.Drawing.RectangleF(0, 0, source.Width * done.X, source.Height * done.Y),
+                new System.Drawing.RectangleF(source.X * done.X, source.Y * done.Y, source.Width * done.X, source.Height * done.Y),
+                System.Drawing.GraphicsUnit.Pixel);
             device.Surface.ResetTransform();
         }
 

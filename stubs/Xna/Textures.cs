@@ -14,8 +14,15 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class Texture2D : IDisposable
     {
-        private System.Drawing.Bitmap tinted;
-        private Color tint;
+        // Tinted and scaled copies of the bitmap, the most recently made last.
+        private readonly System.Collections.Generic.List<Prepared> prepared = new System.Collections.Generic.List<Prepared>();
+
+        internal class Prepared
+        {
+            internal Color Tint;
+            internal Vector2 Scale;
+            internal System.Drawing.Bitmap Bitmap;
+        }
 
         public Texture2D(GraphicsDevice graphicsDevice, int width, int height, int numberLevels,
                          TextureUsage usage, SurfaceFormat format)
@@ -72,7 +79,7 @@ namespace Microsoft.Xna.Framework.Graphics
             BitmapData locked = Lock(ImageLockMode.WriteOnly);
             Marshal.Copy(argb, 0, locked.Scan0, argb.Length);
             Bitmap.UnlockBits(locked);
-            DropTinted();
+            DropPrepared();
         }
 
         public void Dispose()
@@ -80,49 +87,58 @@ namespace Microsoft.Xna.Framework.Graphics
             if (!IsDisposed)
             {
                 Bitmap.Dispose();
-                DropTinted();
+                DropPrepared();
                 IsDisposed = true;
             }
         }
 
-        // The bitmap with each pixel's RGBA multiplied by the tint. libgdiplus copies the whole
-        // image whenever it draws through a colour matrix, so the copy for the last tint is kept.
-        internal System.Drawing.Bitmap Tinted(Color color)
+        // The bitmap with each pixel's RGBA multiplied by the tint, and resized by a positive scale.
+        // libgdiplus redoes the colour matrix and the filtering of a resize on every draw, which costs
+        // tens of milliseconds for the program's map-sized images, so the last few copies are kept.
+        internal Prepared Prepare(Color color, Vector2 scale)
         {
-            if (color == Color.White)
+            if (scale.X <= 0 || scale.Y <= 0)
             {
-                return Bitmap;
+                scale = Vector2.One;
             }
-            if (tinted == null || tint != color)
+            Prepared copy = prepared.Find(p => p.Tint == color && p.Scale == scale);
+            if (copy != null)
             {
-                DropTinted();
-                tinted = new System.Drawing.Bitmap(Width, Height, PixelFormat.Format32bppArgb);
-                using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(tinted))
-                using (ImageAttributes attributes = new ImageAttributes())
+                return copy;
+            }
+            if (prepared.Count == 4)
+            {
+                prepared[0].Bitmap.Dispose();
+                prepared.RemoveAt(0);
+            }
+            int width = Math.Max(1, (int)Math.Round(Width * scale.X));
+            int height = Math.Max(1, (int)Math.Round(Height * scale.Y));
+            copy = new Prepared { Tint = color, Scale = scale, Bitmap = new System.Drawing.Bitmap(width, height, PixelFormat.Format32bppArgb) };
+            using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(copy.Bitmap))
+            using (ImageAttributes attributes = new ImageAttributes())
+            {
+                attributes.SetColorMatrix(new ColorMatrix
                 {
-                    attributes.SetColorMatrix(new ColorMatrix
-                    {
-                        Matrix00 = color.R / 255f,
-                        Matrix11 = color.G / 255f,
-                        Matrix22 = color.B / 255f,
-                        Matrix33 = color.A / 255f
-                    });
-                    g.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceCopy;
-                    g.DrawImage(Bitmap, new System.Drawing.Rectangle(0, 0, Width, Height), 0, 0, Width, Height,
-                                System.Drawing.GraphicsUnit.Pixel, attributes);
-                }
-                tint = color;
+                    Matrix00 = color.R / 255f,
+                    Matrix11 = color.G / 255f,
+                    Matrix22 = color.B / 255f,
+                    Matrix33 = color.A / 255f
+                });
+                g.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceCopy;
+                g.DrawImage(Bitmap, new System.Drawing.Rectangle(0, 0, width, height), 0, 0, Width, Height,
+                            System.Drawing.GraphicsUnit.Pixel, attributes);
             }
-            return tinted;
+            prepared.Add(copy);
+            return copy;
         }
 
-        private void DropTinted()
+        private void DropPrepared()
         {
-            if (tinted != null)
+            foreach (Prepared copy in prepared)
             {
-                tinted.Dispose();
-                tinted = null;
+                copy.Bitmap.Dispose();
             }
+            prepared.Clear();
         }
 
         // 32bpp ARGB rows have no padding, so the data is one run of Width * Height ints.

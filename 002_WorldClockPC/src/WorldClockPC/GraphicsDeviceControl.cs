@@ -60,7 +60,11 @@ namespace WorldClockPC
 
             Draw();
 
-            graphicsDevice.Present(null, null, Handle);
+            // Draw closes the program when the trial has expired.
+            if (!IsDisposed)
+            {
+                graphicsDevice.Present(null, null, Handle);
+            }
         }
 
         /// <summary>

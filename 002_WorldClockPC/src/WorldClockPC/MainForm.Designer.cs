@@ -352,7 +352,9 @@ namespace WorldClockPC
             // 
             this.statusStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.StatusLabel});
+            this.statusStrip1.AutoSize = false;
             this.statusStrip1.Name = "statusStrip1";
+            this.statusStrip1.Size = new System.Drawing.Size(1024, 22);
             this.statusStrip1.TabIndex = 2;
             // 
             // StatusLabel
