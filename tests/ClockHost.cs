@@ -131,7 +131,7 @@ namespace Tests
         {
             foreach (Form dialog in Application.OpenForms.Cast<Form>().ToArray())
             {
-                if (dialog != Form && dialog.Visible && !Dialogs.Contains(dialog))
+                if (dialog != Form && dialog.Visible && !Dialogs.Contains(dialog) && dialog.GetType().Assembly == typeof(MainForm).Assembly)
                 {
                     Dialogs.Add(dialog);
                     Action<Form> handler;
