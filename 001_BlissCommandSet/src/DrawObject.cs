@@ -75,26 +75,27 @@ namespace BlissCommandSet
         }
 
         /// <summary>
-        /// Draws a batch of coloured vertices through the primitives effect. The effect's
-        /// projection maps pixel positions onto the viewport.
+        /// Draws coloured vertices through an effect: the 2D batches through the primitives
+        /// effect, whose projection maps pixel positions onto the viewport, and mesh surfaces
+        /// through their own.
         /// </summary>
-        internal static void drawPrimitives(GraphicsDevice device, PrimitiveType type, List<VertexPositionColor> vertices, int primitiveCount)
+        internal static void drawPrimitives(GraphicsDevice device, Effect effect, PrimitiveType type, VertexPositionColor[] vertices, int primitiveCount)
         {
             if (primitiveCount == 0)
                 return;
 
             device.VertexDeclaration = Graphics.PrimitivesVertexDeclaration;
 
-            Graphics.PrimitivesBasicEffect.Begin();
+            effect.Begin();
 
-            foreach (EffectPass pass in Graphics.PrimitivesBasicEffect.CurrentTechnique.Passes)
+            foreach (EffectPass pass in effect.CurrentTechnique.Passes)
             {
                 pass.Begin();
-                device.DrawUserPrimitives(type, vertices.ToArray(), 0, primitiveCount);
+                device.DrawUserPrimitives(type, vertices, 0, primitiveCount);
                 pass.End();
             }
 
-            Graphics.PrimitivesBasicEffect.End();
+            effect.End();
         }
     }
 
@@ -235,7 +236,7 @@ namespace BlissCommandSet
         internal void Draw()
         {
             mDevice.RenderState.PointSize = miPointSize;
-            DrawObject.drawPrimitives(mDevice, PrimitiveType.PointList, maVertices, maVertices.Count);
+            DrawObject.drawPrimitives(mDevice, Graphics.PrimitivesBasicEffect, PrimitiveType.PointList, maVertices.ToArray(), maVertices.Count);
         }
     }
 
@@ -267,7 +268,7 @@ namespace BlissCommandSet
 
         internal void Draw()
         {
-            DrawObject.drawPrimitives(mDevice, PrimitiveType.LineList, maVertices, maVertices.Count / 2);
+            DrawObject.drawPrimitives(mDevice, Graphics.PrimitivesBasicEffect, PrimitiveType.LineList, maVertices.ToArray(), maVertices.Count / 2);
         }
     }
 
@@ -300,7 +301,7 @@ namespace BlissCommandSet
 
         internal void Draw()
         {
-            DrawObject.drawPrimitives(mDevice, PrimitiveType.TriangleList, maVertices, maVertices.Count / 3);
+            DrawObject.drawPrimitives(mDevice, Graphics.PrimitivesBasicEffect, PrimitiveType.TriangleList, maVertices.ToArray(), maVertices.Count / 3);
         }
     }
 

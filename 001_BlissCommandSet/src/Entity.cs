@@ -185,23 +185,10 @@ namespace BlissCommandSet
             Graphics.renderLightsBasic(mEffect);
             Graphics.renderFog(mEffect, camera);
 
-            device.VertexDeclaration = Graphics.PrimitivesVertexDeclaration;
-
-            mEffect.Begin();
-
-            foreach (EffectPass pass in mEffect.CurrentTechnique.Passes)
+            foreach (VertexPositionColor[] surface in surfaces)
             {
-                pass.Begin();
-
-                foreach (VertexPositionColor[] surface in surfaces)
-                {
-                    device.DrawUserPrimitives(PrimitiveType.TriangleList, surface, 0, surface.Length / 3);
-                }
-
-                pass.End();
+                DrawObject.drawPrimitives(device, mEffect, PrimitiveType.TriangleList, surface, surface.Length / 3);
             }
-
-            mEffect.End();
         }
     }
 }
