@@ -26,7 +26,7 @@ namespace Tests
             ContentFolder = Path.Combine(Path.GetTempPath(), "bliss-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(ContentFolder, "sub"));
 
-            // 16x8: the left half opaque red, the right half transparent.
+            // 16x8: the left half opaque red, the right half transparent; "right" is its mirror.
             using (var bitmap = new System.Drawing.Bitmap(16, 8))
             {
                 for (int x = 0; x < 8; x++)
@@ -34,6 +34,8 @@ namespace Tests
                         bitmap.SetPixel(x, y, System.Drawing.Color.Red);
                 bitmap.Save(Path.Combine(ContentFolder, "half.png"));
                 bitmap.Save(Path.Combine(ContentFolder, "sub", "half.png"));
+                bitmap.RotateFlip(System.Drawing.RotateFlipType.RotateNoneFlipX);
+                bitmap.Save(Path.Combine(ContentFolder, "right.png"));
             }
             // 64x32 green, cut into 16x16 cells in the tests.
             using (var bitmap = new System.Drawing.Bitmap(64, 32))

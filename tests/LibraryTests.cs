@@ -34,7 +34,9 @@ namespace Tests
             Graphics.Color(255, 255, 255);
             Graphics.DrawRoundedRect(50, 45, 40, 20, 5, true);
             Graphics.Color(255, 255, 0);
-            Vector2[] triangle = { new Vector2(0, 80), new Vector2(40, 80), new Vector2(0, 119) };
+            // Two triangles and a leftover vertex, which is not drawn.
+            Vector2[] triangle = { new Vector2(0, 80), new Vector2(40, 80), new Vector2(0, 119),
+                new Vector2(100, 25), new Vector2(119, 25), new Vector2(100, 60), new Vector2(0, 0) };
             Graphics.DrawPoly(ref triangle);
             Graphics.Color(255, 255, 255);
             Graphics.DrawImage(ref half, 60, 90);
@@ -54,6 +56,7 @@ namespace Tests
             AssertColor(0, 255, 0, host.Pixel(60, 70));
             AssertColor(255, 255, 255, host.Pixel(70, 55));
             AssertColor(255, 255, 0, host.Pixel(5, 85));
+            AssertColor(255, 255, 0, host.Pixel(105, 30));
             AssertColor(255, 0, 0, host.Pixel(66, 96));
             AssertColor(0, 0, 0, host.Pixel(70, 96));
             AssertColor(0, 0, 255, host.Pixel(62, 92));
@@ -122,6 +125,9 @@ namespace Tests
             Assert.True(Graphics.ImagesCollide(a, 0, 0, b, 4, 0));
             Assert.False(Graphics.ImagesCollide(a, 0, 0, b, 8, 0));
             Assert.False(Graphics.ImagesCollide(a, 0, 0, b, 40, 0));
+            Image right = Graphics.LoadImage("right");
+            Assert.True(Graphics.ImagesCollide(a, 0, 0, right, -10, 0));
+            Assert.False(Graphics.ImagesCollide(right, 0, 0, right, -8, 0));
             Assert.True(Graphics.RectsOverlap(0, 0, 10, 10, 10, 0, 5, 5));
             Assert.False(Graphics.RectsOverlap(0, 0, 10, 10, 11, 0, 5, 5));
         }
@@ -164,6 +170,7 @@ namespace Tests
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".dat");
 
             TStream file = BliXNA.WriteFile(path);
+            BliXNA.WriteLine(file, "header");
             BliXNA.WriteByte(file, 200);
             BliXNA.WriteShort(file, -2);
             BliXNA.WriteInt(file, 123456789);
@@ -173,6 +180,7 @@ namespace Tests
             BliXNA.CloseFile(file);
 
             file = BliXNA.ReadFile(path);
+            Assert.Equal("header", BliXNA.ReadLine(file));
             Assert.Equal(200, BliXNA.ReadByte(file));
             Assert.Equal(-2, BliXNA.ReadShort(file));
             Assert.Equal(123456789, BliXNA.ReadInt(file));
@@ -217,14 +225,19 @@ namespace Tests
         public void HelpersFollowBlitzRules()
         {
             new LibraryHost(20, 20);
-            bool sawHigh = false;
+            bool sawLow = false, sawHigh = false;
             for (int i = 0; i < 500; i++)
             {
-                int value = BliXNA.Rand(1, 3);
-                Assert.InRange(value, 1, 3);
+                int value = BliXNA.Rand(-3, 3);
+                Assert.InRange(value, -3, 3);
+                sawLow |= value == -3;
                 sawHigh |= value == 3;
             }
-            Assert.True(sawHigh);
+            Assert.True(sawLow && sawHigh);
+
+            var delay = System.Diagnostics.Stopwatch.StartNew();
+            BliXNA.Delay(100);
+            Assert.True(delay.ElapsedMilliseconds >= 100);
 
             BliXNA.SeedRnd(42);
             float first = BliXNA.Rnd(1);

@@ -119,6 +119,7 @@ namespace BlissCommandSet
 
         public static void Delay(int milliseconds)
         {
+            System.Threading.Thread.Sleep(milliseconds);
         }
 
         /// <summary>
@@ -213,13 +214,13 @@ namespace BlissCommandSet
             return Rand(1, high_value);
         }
         /// <summary>
-        /// Both bounds are inclusive. Example: Rand(1, 6) draws from [1, 7), and the cast truncates
-        /// to 1..6.
+        /// Both bounds are inclusive. Example: Rand(1, 6) draws from [1, 7), and rounding down
+        /// gives 1..6.
         /// </summary>
         public static int Rand(int low_value, int high_value)
         {
             // Note- maximum value must be exclusive, so we add 1
-            int random = (int)Rnd(low_value, high_value + 1);
+            int random = (int)Math.Floor(Rnd(low_value, high_value + 1));
             return random;
         }
         public static float Sin(float angle)

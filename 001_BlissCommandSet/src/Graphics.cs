@@ -979,9 +979,6 @@ namespace BlissCommandSet
             // triangulate polygon
             if (triangleCount > 0)
             {
-                int extraTriangles = vertexCount % 3;
-                triangleCount -= extraTriangles;
-
                 for (int i = 0; i < triangleCount; i++)
                 {
                     polyVerts[vertex] = Vector2.Transform(vertices[vertex], spriteDrawMatrix);
@@ -1558,19 +1555,13 @@ namespace BlissCommandSet
                 int width1 = image1.Width;
                 int height1 = image1.Height;
 
-                //clip image1
-                if (x < 0)
-                    x = 0;
-                if (y < 0)
-                    y = 0;
-
-
                 foreach (Point point in image2.maFrames[frame2].hull)
                 {
                     int testx = point.X + x;
                     int testy = point.Y + y;
 
-                    if (testx < width1 && testy < height1)
+                    //clip image1
+                    if (testx >= 0 && testy >= 0 && testx < width1 && testy < height1)
                     {
                         if (image1.maFrames[frame1].maskMap[testx, testy])
                             return true;
