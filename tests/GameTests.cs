@@ -65,15 +65,21 @@ namespace Tests
                 Assert.True(Graphics.ModeExists(640, 480, 32));
                 Assert.False(Graphics.ModeExists(641, 480));
 
-                // The model effect declares every parameter the lights hand to it.
+                // The model effect declares every parameter the lights hand to it, and takes eight
+                // lights at most.
+                while (Light.maLightList.Count < 9)
+                {
+                    Light.Create();
+                }
                 Light.setupLights();
                 Light.passToShader(Graphics.gmModelShader);
                 Assert.Equal(Light.gvAmbientLightColor, Graphics.gmModelShader.Parameters["xAmbientLightColor"].GetValueVector3());
-                Assert.Equal(Light.maLightList.Count, Graphics.gmModelShader.Parameters["xLightCount"].GetValueInt32());
+                Assert.Equal(8, Graphics.gmModelShader.Parameters["xLightCount"].GetValueInt32());
             }
             finally
             {
                 BliXNA.gmGame = null;
+                Light.maLightList.Clear();
             }
         }
     }

@@ -24,7 +24,7 @@ namespace Tests
         public LibraryHost(int width, int height)
         {
             ContentFolder = Path.Combine(Path.GetTempPath(), "bliss-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(ContentFolder, "sub"));
+            Directory.CreateDirectory(Path.Combine(ContentFolder, "sub", "inner"));
 
             // 16x8: the left half opaque red, the right half transparent; "right" is its mirror.
             using (var bitmap = new System.Drawing.Bitmap(16, 8))

@@ -77,10 +77,12 @@ namespace Tests
             Graphics.Plot(1, 1);
             Graphics.Plot(2, 2);
             Graphics.SetBlend(Graphics.BlendModes.Additive);
+            Graphics.SetBlend(Graphics.BlendModes.Additive);
             Graphics.Plot(3, 3);
             Graphics.DrawLine(0, 0, 5, 5);
 
-            // The two alpha points and the additive point are queued; the line is still open.
+            // The two alpha points and the additive point are queued apart, even with the blend
+            // set twice; the line is still open.
             Assert.Equal(2, Graphics.RenderWorld(null));
         }
 
@@ -97,6 +99,12 @@ namespace Tests
             Assert.Equal(3100, Graphics.RenderWorld(null));
             Assert.Equal(0, imageObject.CurrentIndex);
             Assert.Equal(0, DrawObject.CurrentIndex);
+
+            for (int i = 0; i < 3100; i++)
+            {
+                Graphics.DrawBlock(half, 0, 0);
+            }
+            Assert.Equal(3100, Graphics.RenderWorld(null));
         }
 
         [Fact]
@@ -216,7 +224,12 @@ namespace Tests
 
             Assert.False(BliXNA.ChangeContentDir("missing-folder"));
             Assert.True(BliXNA.ChangeContentDir("sub"));
+            Assert.Equal("sub\\", BliXNA.contentPathAdd());
+            Assert.Equal(host.ContentFolder + "\\sub", BliXNA.CurrentContentDir());
             Assert.Equal(16, Graphics.LoadImage("half").Width);
+            Assert.True(BliXNA.ChangeContentDir("..\\sub\\inner"));
+            Assert.True(BliXNA.ChangeContentDir("..\\..\\sub"));
+            Assert.Equal("sub\\", BliXNA.contentPathAdd());
             Assert.True(BliXNA.ChangeContentDir("..\\"));
             Assert.Equal("", BliXNA.contentPathAdd());
         }
@@ -253,6 +266,8 @@ namespace Tests
             Assert.Equal("lo", BliXNA.Mid(ref text, 4, 9));
             Assert.Equal(3, BliXNA.Instr(ref text, ref find));
             Assert.Equal(4, BliXNA.Instr(ref text, ref find, 4));
+            Assert.Equal("Hello  ", BliXNA.LSet(ref text, 7));
+            Assert.Equal("  Hello", BliXNA.RSet(ref text, 7));
 
             Assert.Equal(-50, BliXNA.MathRemap(-5, 0, 10, 0, 100));
             Assert.Equal(100, BliXNA.MathRemap(20, 0, 10, 0, 100));

@@ -108,10 +108,11 @@ namespace BlissCommandSet
         public static int MilliSecs()
         {
             int milliSeconds;
-            milliSeconds = DateTime.Now.Millisecond;
-            milliSeconds += DateTime.Now.Second * kiSecondsInMilliseconds;
-            milliSeconds += DateTime.Now.Minute * kiMinutesInMilliseconds;
-            milliSeconds += DateTime.Now.Hour * kiHoursInMilliseconds;
+            DateTime now = DateTime.Now;
+            milliSeconds = now.Millisecond;
+            milliSeconds += now.Second * kiSecondsInMilliseconds;
+            milliSeconds += now.Minute * kiMinutesInMilliseconds;
+            milliSeconds += now.Hour * kiHoursInMilliseconds;
             GameTime gmGameTime = new GameTime();
             double gameMilliseconds = gmGameTime.ElapsedRealTime.TotalMilliseconds;
             return milliSeconds;
@@ -447,8 +448,7 @@ namespace BlissCommandSet
             return gsCurrentDir;
         }
         /// <summary>
-        /// The extension is relative to the content root. A relative path of 3 characters or fewer,
-        /// other than "..\", leaves newDir as the current extension.
+        /// The extension is relative to the content root. "..\" alone goes back to the root itself.
         /// </summary>
         public static bool ChangeContentDir(string path)
         {
@@ -463,7 +463,7 @@ namespace BlissCommandSet
             }
             else
             {
-                if (tempPath.Length>3)
+                if (tempPath != "..\\")
                 {
                     while (tempPath.StartsWith("..\\", StringComparison.Ordinal))
                     {
@@ -498,14 +498,14 @@ namespace BlissCommandSet
         }
         /// <summary>
         /// Drops the last backslash-separated segment and keeps a trailing backslash. Example:
-        /// "C:\Games\Data" becomes "C:\Games\". A path already ending in "\" only loses its empty
-        /// last segment, so it comes back the same.
+        /// "C:\Games\Data" and "C:\Games\Data\" both become "C:\Games\", so each call climbs
+        /// one folder.
         /// </summary>
         static string parentFolder(string currentPath)
         {
             string newPath = "";
             string[] splitStrings;
-            splitStrings = currentPath.Split('\\');
+            splitStrings = currentPath.TrimEnd('\\').Split('\\');
             for (int counter=0; counter<splitStrings.Length-1; counter++)
             {
                 newPath = newPath + splitStrings[counter] + "\\";
@@ -514,7 +514,7 @@ namespace BlissCommandSet
         }
         public static string CurrentContentDir()
         {
-            return gmGame.Content.RootDirectory + gsContentPathExtension;  
+            return gmContent.RootDirectory + "\\" + gsContentPathExtension;  
         }
         internal static string contentPathAdd()
         {
@@ -915,13 +915,13 @@ namespace BlissCommandSet
         }
         public static string LSet(ref string @string, int length)
         {
-            // PadLeft right-aligns the text in a field of the given width. Longer text is returned
+            // PadRight left-aligns the text in a field of the given width. Longer text is returned
             // unchanged.
-            return @string.PadLeft(length);
+            return @string.PadRight(length);
         }
         public static string RSet(ref string @string, int length)
         {
-            return @string.PadRight(length);
+            return @string.PadLeft(length);
         }
 
         public static string CurrentTime()

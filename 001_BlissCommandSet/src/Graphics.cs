@@ -358,13 +358,13 @@ namespace BlissCommandSet
             switch (depth)
             {
                 case 16:
-                    format = (SurfaceFormat)DepthFormat.Depth16;
+                    format = SurfaceFormat.Bgr565;
                     break;
                 case 24:
-                    format = (SurfaceFormat)DepthFormat.Depth24;
+                    format = SurfaceFormat.Bgr24;
                     break;
                 case 32:
-                    format = (SurfaceFormat)DepthFormat.Depth32;
+                    format = SurfaceFormat.Bgr32;
                     break;
             }
 
@@ -593,8 +593,6 @@ namespace BlissCommandSet
 
         public static void SetBlend(BlendModes mode)
         {
-            gmBlendModeCache = gmBlendMode;
-
             gmBlendMode = mode;
         }
 
@@ -754,13 +752,15 @@ namespace BlissCommandSet
 
         /// <summary>
         /// sides sets the angular step. With 32 sides the step is 2π/32 ≈ 0.196 rad. Solid ovals
-        /// form a triangle fan around the centre, and outlines join the rim points.
+        /// form a triangle fan around the centre, and outlines join the rim points. angle_offset turns
+        /// the rim points by that many degrees.
         /// </summary>
         public static void DrawOval(float x, float y, float width, float height, bool solid, float angle_offset, int sides)
         {
             float deg2rad = (float)Math.PI * 2;
 
             float rad = deg2rad / sides;
+            float offset = MathHelper.ToRadians(angle_offset);
 
             float cx = 0;
             float cy = 0;
@@ -776,7 +776,7 @@ namespace BlissCommandSet
 
 
             Vector2 p1 = new Vector2(0);
-            Vector2 p2 = new Vector2(x + width, y);
+            Vector2 p2 = new Vector2(x + width * (float)Math.Cos(offset), y + height * (float)Math.Sin(offset));
             Vector2 t1 = p2;
 
             LineObject primitiveLine = null;
@@ -795,8 +795,8 @@ namespace BlissCommandSet
 
             for (float angle = rad; angle < deg2rad; angle += rad)
             {
-                p1.X = x + (cx + width * (float)Math.Cos(angle));
-                p1.Y = y + (cy + height * (float)Math.Sin(angle));
+                p1.X = x + (cx + width * (float)Math.Cos(angle + offset));
+                p1.Y = y + (cy + height * (float)Math.Sin(angle + offset));
                 if (solid)
                     primitivePoly.Add(p2, p1, new Vector2(x, y), gmDrawColor);
                 else
@@ -1304,21 +1304,32 @@ namespace BlissCommandSet
 
 
         /// <summary>
-        /// Always white, unscaled and at the current rotation. Unlike DrawImage, the pool indices
-        /// are not wrapped here.
+        /// Always white, unscaled and at the current rotation. The pool indices wrap as in
+        /// DrawImage.
         /// </summary>
         public static void DrawBlock(Image image, int x, int y, int frame)
         {
             updateCurrentState(DrawObjectTypes.Image, false);
+
+            if (imageObject.CurrentIndex == maImageObjectBuffer.Length)
+                imageObject.ResetIndex();
 
             imageObject image2D = maImageObjectBuffer[imageObject.CurrentIndex];
 
             image2D.AddImage(x, y, ref image, false, frame, Vector2.One, Microsoft.Xna.Framework.Graphics.Color.White, gmRotation, ref gmViewPort,
                                         gmBlendMode);
 
-            maDrawObjectBuffer[DrawObject.CurrentIndex].Add(ref image2D);
+            // Add moves the index on, so the entry filled is kept to be queued.
+            int drawObjectIndex = DrawObject.CurrentIndex;
+            if (drawObjectIndex == maDrawObjectBuffer.Length)
+            {
+                DrawObject.ResetIndex();
+                drawObjectIndex = 0;
+            }
 
-            mDrawQueue.Enqueue(maDrawObjectBuffer[DrawObject.CurrentIndex]);
+            maDrawObjectBuffer[drawObjectIndex].Add(ref image2D);
+
+            mDrawQueue.Enqueue(maDrawObjectBuffer[drawObjectIndex]);
         }
 
         public static void DrawImage(ref Image image, Vector2 position)
@@ -2242,9 +2253,12 @@ namespace BlissCommandSet
                     if (enqueueObjectCountUpdate)
                     {
                         // The batch always starts with AlphaBlend. The real blend is then written
-                        // to the device by setBlendMode. SaveStateMode.None means the device state
-                        // from earlier primitives is not restored afterwards.
-                        gmSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, gmSpriteSortMode, SaveStateMode.None, spriteDrawMatrix);
+                        // to the device by setBlendMode; for the modes past Alpha the batch draws
+                        // immediately, since a deferred batch writes its AlphaBlend state again at
+                        // End. SaveStateMode.None means the device state from earlier primitives
+                        // is not restored afterwards.
+                        gmSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, blendMode > BlendModes.Alpha ? SpriteSortMode.Immediate : gmSpriteSortMode,
+                            SaveStateMode.None, spriteDrawMatrix);
 
                         spriteBatchCount++;
                     }

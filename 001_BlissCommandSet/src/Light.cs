@@ -133,7 +133,7 @@ namespace BlissCommandSet
 
         /// <summary>
         /// Copies light data into the fixed arrays once per frame so both passToShader overloads
-        /// read the same snapshot.
+        /// read the same snapshot. Lights past the first maxLight are left out of the count.
         /// </summary>
         internal static void setupLights()
         {
@@ -153,8 +153,8 @@ namespace BlissCommandSet
                     // The specular colour is taken from the diffuse colour, because a light has no
                     // separate specular setting here.
                     maLightSpecularColor[count] = l.DiffuseColor.ToVector3();
+                    ++count;
                 }
-                ++count;
             }
             miLightCount = count;
         }

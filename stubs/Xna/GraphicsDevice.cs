@@ -14,18 +14,15 @@ namespace Microsoft.Xna.Framework.Graphics
         Unknown = -1,
         Color = 1,
         Bgr32 = 2,
-        Bgr565 = 3
+        Bgr565 = 3,
+        Bgr24 = 4
     }
 
-    // The library casts these to SurfaceFormat to look for display modes of a bit depth, so each
-    // shares its value with the format of the modes of that depth. The stand-in has no 24-bit
-    // modes, so Depth24 shares its value with no format and matches nothing.
+    // Depth buffer formats: their values name no surface format.
     public enum DepthFormat
     {
         Unknown = -1,
-        Depth16 = SurfaceFormat.Bgr565,
-        Depth24 = 100,
-        Depth32 = SurfaceFormat.Bgr32
+        Depth24 = 100
     }
 
     public enum DeviceType
