@@ -154,7 +154,14 @@ namespace Tests
             var clock = ClockHost.Start(firstRun: true);
             try
             {
-                clock.OnDialog<locationForm>(form => ChooseFromList(form, "Japan", "Tokyo"));
+                clock.OnDialog<locationForm>(form =>
+                {
+                    // A double-click on the blank row before "More" does nothing.
+                    ListBox list = ClockHost.Find<ListBox>(form, "locationListBox");
+                    list.SelectedIndex = list.Items.IndexOf("");
+                    ClockHost.Handle(form, "locationListBox_DoubleClick");
+                    ChooseFromList(form, "Japan", "Tokyo");
+                });
                 clock.MenuItem("AddLocationToolStripMenuItem").PerformClick();
 
                 Assert.Equal("Tokyo", ClockHost.SlotName(1));

@@ -24,6 +24,17 @@ namespace Tests
             Assert.Equal(new Vector2(-14.25f, 40.8333f), ClockHost.City("Italy", "Naples").Position, new VectorComparer());
             Assert.Equal(new Vector2(58.3667f, -34.6f), ClockHost.City("Argentina", "Buenos Aires").Position, new VectorComparer());
             Assert.Equal("United States", World.FindCountryFromISOCode("Us").Name);
+            // Rows as the places keep them: offsets, rules and hemispheres.
+            Assert.Equal(1f, ClockHost.City("Benin", "Porto Novo").UTCoffset);
+            Assert.Equal(5f, ClockHost.City("Pakistan", "Islamabad").UTCoffset);
+            Assert.Equal(-7f, ClockHost.City("Mexico", "Mazatlán").UTCoffset);
+            Assert.Equal(-7f, ClockHost.City("United States", "Phoenix, Ariz.").UTCoffset);
+            Assert.False(ClockHost.City("United States", "Phoenix, Ariz.").DSTexists);
+            Assert.Equal(1f, ClockHost.City("San Marino", "San Marino").UTCoffset);
+            Assert.Equal("European Union", ClockHost.City("San Marino", "San Marino").DSTRule.Name);
+            Assert.Equal(-43.1f, ClockHost.City("Djibouti", "Djibouti").Position.X, 3);
+            Assert.Equal(-25.9667f, ClockHost.City("Mozambique", "Maputo").Position.Y, 3);
+            Assert.Equal(-147.1167f, ClockHost.City("Papua New Guinea", "Port Moresby").Position.X, 3);
 
             Assert.Equal("33°52'S", Coordinates.DecimalToDeg(-33.87f, Coordinates.CoordinateType.latitude));
             Assert.Equal("2°20'E", Coordinates.DecimalToDeg(2.3333f, Coordinates.CoordinateType.longitude));
@@ -52,11 +63,18 @@ namespace Tests
             Assert.Equal(new DateTime(2026, 3, 8, 2, 0, 0), usStart.GetDateTime(2026));
             Assert.Equal(new DateTime(2027, 3, 14, 2, 0, 0), usStart.GetDateTime(2027));
             Assert.Equal(new DateTime(2026, 10, 25, 1, 0, 0), new ComplexDate(Months.Oct, Days.Sun, null, 1, 1).GetDateTime(2026));
+            // Other weekdays: March 2028 starts on a Wednesday, October 2024 ends on a Thursday.
+            Assert.Equal(new DateTime(2028, 3, 13), new ComplexDate(Months.Mar, Days.Mon, 2, null, 0).GetDateTime(2028));
+            Assert.Equal(new DateTime(2024, 10, 25), new ComplexDate(Months.Oct, Days.Fri, null, 1, 0).GetDateTime(2024));
 
             DaylightSaving eastern = DaylightSaving.FindByName("Eastern Time");
             Assert.Equal(0, eastern.Offset(new DateTime(2026, 3, 8, 1, 0, 0)));
             Assert.Equal(1, eastern.Offset(new DateTime(2026, 3, 8, 3, 0, 0)));
             Assert.Equal(0, eastern.Offset(new DateTime(2026, 12, 1)));
+            // A southern rule's period crosses the new year.
+            DaylightSaving australian = DaylightSaving.FindByName("Australian Eastern Time");
+            Assert.Equal(-1, australian.Offset(new DateTime(2026, 1, 15)));
+            Assert.Equal(0, australian.Offset(new DateTime(2026, 7, 1)));
             Assert.Contains(DaylightSaving.FindByName("European Union"), DaylightSaving.FindAllInZone(1));
             Assert.DoesNotContain(eastern, DaylightSaving.FindAllInZone(1));
 

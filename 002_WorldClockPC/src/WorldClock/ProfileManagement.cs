@@ -380,8 +380,10 @@ namespace WorldClock
                 }
                 catch (Exception)
                 {
-                    // On a write failure the device is dropped and the selector reopened. The
-                    // caller gets null.
+                    // On a write failure the container and device are dropped and the selector
+                    // reopened. The caller gets null.
+                    gmContainer.Dispose();
+                    gmContainer = null;
                     gmStorageDevice = null;
                     CreateFileLocation();
                 }
@@ -436,16 +438,17 @@ namespace WorldClock
         }
 
         /// <summary>
-        /// Returns the file structure location.
+        /// Returns the file structure location, once the device selector has opened a container;
+        /// null when the player cancelled it.
         /// </summary>
         static public string FilePath
         {
             get
             {
-                while (gmContainer == null)
+                while (gmContainer == null && (gmStorageDevice != null || !mbStorageShown))
                 {
                 }
-                return gmContainer.Path;
+                return gmContainer == null ? null : gmContainer.Path;
             }
         }
     }

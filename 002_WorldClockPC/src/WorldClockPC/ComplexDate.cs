@@ -35,11 +35,10 @@ namespace WorldClockPC
 			{
 				DateTime date = new DateTime(year, m, 1);
 
-				d *= (int)dayCountFromStart;
-
 				// Monday counts 1 and Sunday 7, so a month that starts on a Sunday has it as its first.
+				// The first such weekday is 0 to 6 days on, and each further count a week later.
 				int firstDayOfWeek = ((int)date.DayOfWeek + 6) % 7 + 1;
-				int dayCount = d - firstDayOfWeek;
+				int dayCount = (d - firstDayOfWeek + 7) % 7 + 7 * ((int)dayCountFromStart - 1);
 
 				date = date.AddDays(dayCount);
 				date = date.AddHours((double) hour);
@@ -49,11 +48,11 @@ namespace WorldClockPC
 			else
 			{
 				// Otherwise counting starts from the month's last day and moves backwards.
+				// The last such weekday is 0 to 6 days back, and each further count a week earlier.
 				DateTime date = new DateTime(year, m, daysInMonth);
-				d *= (int) dayCountFromEnd;
 
 				int lastDayOfWeek = (int) date.DayOfWeek;
-				int dayCount = d - (7 - lastDayOfWeek);
+				int dayCount = (lastDayOfWeek - d + 7) % 7 + 7 * ((int) dayCountFromEnd - 1);
 
 				date = date.Subtract(new TimeSpan(dayCount, 0, 0, 0));
 				date = date.AddHours((double) hour);

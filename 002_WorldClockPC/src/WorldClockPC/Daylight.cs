@@ -101,11 +101,12 @@ namespace WorldClockPC
                 {
                     vertex = WorldDrawControl.GPStoScreenSpace(tempMAppingPos, false);
                     // After a light column, the cached X is pulled back one step, giving a
-                    // vertical edge at the previous column. Its Y is kept.
+                    // vertical edge at the previous column (the scan runs from 180 down). Its Y
+                    // is kept.
                     if (searchResultCache == searchResults.allLight)
                     {
                         float ytemp = (float)vertexCache.Y;
-                        vertexCache = WorldDrawControl.GPStoScreenSpace(new Vector2(tempMAppingPos.X - longStep, tempMAppingPos.Y), false); //this is to create a vertical separation line between the two
+                        vertexCache = WorldDrawControl.GPStoScreenSpace(new Vector2(tempMAppingPos.X + longStep, tempMAppingPos.Y), false); //this is to create a vertical separation line between the two
                         vertexCache.Y = ytemp;
                     }
 

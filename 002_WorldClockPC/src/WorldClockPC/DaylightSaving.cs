@@ -95,12 +95,13 @@ namespace WorldClockPC
 		{
 			int offset = 0;
 
-			// Both bounds are taken in time's own year. The offset applies only when the start
-			// falls before the end in that year. Exact boundary moments are excluded.
+			// Both bounds are taken in time's own year. When the start falls after the end, the
+			// period crosses the new year and applies from the start on or up to the end. Exact
+			// boundary moments are excluded.
 			DateTime activeFrom		= this.activeFrom.GetDateTime(time.Year);
 			DateTime activeUntil	= this.activeUntil.GetDateTime(time.Year);
 
-			if (time > activeFrom && time < activeUntil)
+			if (activeFrom < activeUntil ? time > activeFrom && time < activeUntil : time > activeFrom || time < activeUntil)
 			{
 				offset = timeOffset;
 			}

@@ -127,6 +127,10 @@ namespace WorldClockPC
 				Console.WriteLine("\nMessage:{0}", e.Message);
 				Console.WriteLine("\nStatus:{0}", e.Status);
 			}
+			// A connection dropped during the body fails the read with an I/O error instead.
+			catch (IOException)
+			{
+			}
 			// Set on every path that ends the read, including exceptions, so GetResponse never
 			// waits forever on a failed read.
 			allDone.Set();

@@ -134,8 +134,9 @@ namespace WorldClockPC
 				int y = WorldDrawControl.ptCursor.Y;
 
 				// The hit box covers the 6 pixel padding on each side and the 22 pixel height of
-				// the box.
-				if(x > position.X - 6 && x < position.X + width + 6 && y > position.Y && y < position.Y + 22)
+				// the box, which a centred label draws around its position.
+				Vector2 corner = centred ? new Vector2(position.X - (float)width / 2, position.Y - 11) : position;
+				if(x > corner.X - 6 && x < corner.X + width + 6 && y > corner.Y && y < corner.Y + 22)
 				{
 					mouseOver = true;
 				

@@ -24,12 +24,12 @@ namespace WorldClockPC
 			
 			count++;
 
-			// Alpha climbs over the first 25 frames, then 1 - count/25 is zero or below, so frames
-			// 26 to 50 draw fully transparent.
+			// Alpha climbs over the first 25 frames, then 2 - count/25 falls back to zero over
+			// frames 26 to 50.
 			if(count <= fadeInFramesMax)
 				alpha = (float)count / (float)fadeInFramesMax;
 			else
-				alpha = 1 - ((float)count / (float)fadeInFramesMax);
+				alpha = 2 - ((float)count / (float)fadeInFramesMax);
 
 			BlissCommandSet.Graphics.SetColor(255,255,255);
 			BlissCommandSet.Graphics.SetAlpha(alpha);

@@ -702,10 +702,8 @@ namespace WorldClockPC
                     }
                 case modes.addLocation:
                     {
-                        // count holds how many filled slots came before the empty one, so count ==
-                        // 3 means the fourth and last slot was just filled and the add menus are
-                        // disabled.
-                        int count = 0;
+                        // The location takes the first empty slot; once no slot is left empty,
+                        // wherever the gap was, the add menus are disabled.
                         for (int i = 0; i < kiMaxLocations; i++)
                         {
                             if (maLocations[i] == null)
@@ -713,10 +711,9 @@ namespace WorldClockPC
                                 maLocations[i] = new MyLocation(location);
                                 break;
                             }
-                            count++;
                         }
 
-                        if (count == kiMaxLocations - 1)
+                        if (MyLocationsFull())
                         {
                             ((MainForm)parentForm).AddLocationToolStripMenuItem.Enabled = false;
                             ((MainForm)parentForm).AddToMyLocationsToolStripMenuItem.Enabled = false;
@@ -1074,7 +1071,8 @@ namespace WorldClockPC
             }
 
 	        // Animates the view with a cosine ease over max(|distance|/10, 8) frames, for example
-	        // 8 frames for 50 pixels and 30 for 300. Moves of 0.1 pixels or less finish at once.
+	        // 8 frames for 50 pixels and 30 for 300. Moves under 10 pixels jump to the target at
+	        // once; moves of 0.1 pixels or less just finish.
 	        if(mbCentreMoving)
             {
                 float diff = mfViewOffsetTo - mfViewOffsetFrom;
@@ -1100,6 +1098,7 @@ namespace WorldClockPC
                     }
                     else
                     {
+                        mfViewOffset = mfViewOffsetTo;
                         mbCentreMoving = false;
                     }
                 }
@@ -1848,12 +1847,11 @@ namespace WorldClockPC
         }
 
         /// <summary>
-        /// Puts gmMouseOverLocation into the first empty slot; count == 3 means the last slot was
-        /// just filled, so the add menus are disabled.
+        /// Puts gmMouseOverLocation into the first empty slot; once no slot is left empty, the add
+        /// menus are disabled.
         /// </summary>
         public void AddLocationUnderMouseToMyLocations()
         {
-            int count = 0;
             for (int i = 0; i < kiMaxLocations; i++)
             {
                 if (maLocations[i] == null)
@@ -1861,10 +1859,9 @@ namespace WorldClockPC
                     maLocations[i] = new MyLocation(gmMouseOverLocation);
                     break;
                 }
-                count++;
             }
 
-            if (count == kiMaxLocations - 1)
+            if (MyLocationsFull())
             {
                 ((MainForm)parentForm).AddLocationToolStripMenuItem.Enabled = false;
                 ((MainForm)parentForm).AddToMyLocationsToolStripMenuItem.Enabled = false;

@@ -60,8 +60,9 @@ namespace WorldClockPC
             if (mainForm.worldDrawControl1.Mode == WorldDrawControl.modes.deleteLocation) {
                 selectLocation();
             }
-            else if (locationListBox.SelectedIndex < 0)
+            else if (locationListBox.SelectedIndex < 0 || (String)locationListBox.SelectedItem == "")
             {
+                // The blank row before "More" names no country.
                 return;
             }
             else if (!mbPickLocation)
