@@ -90,7 +90,7 @@ namespace WorldClockPC
 
         private void buttonPick_Click(object sender, EventArgs e)
         {
-            control.msCreateLocatioName = nameTextBox.Text;
+            control.msCreateLocationName = nameTextBox.Text;
             control.miUTCindex = utcComboBox.SelectedIndex;
             control.miDSTindex = dstComboBox.SelectedIndex;
             control.mCreateFormPosition = Location;

@@ -106,7 +106,7 @@ namespace WorldClockPC
         bool mbValidCreateLocation;
         public int? miUTCindex = null;
         public int? miDSTindex = null;
-        public String msCreateLocatioName = "";
+        public String msCreateLocationName = "";
         public System.Drawing.Point mCreateFormPosition = new System.Drawing.Point();
 
         bool overButtonCache;
@@ -225,7 +225,7 @@ namespace WorldClockPC
         public bool mbDisplayBorders = true;
         public bool mb24Hour = true;
 
-        public static Image[] earthImages = new Image[3];
+        public static Image[] earthImages = new Image[maxStyles];
         Image internationalBorders;
         public static Image pinImage;
         Image sunLight;
@@ -337,9 +337,9 @@ namespace WorldClockPC
 
             countryNames = new String [World.Countries.Count];
             int n = 0;
-            foreach (KeyValuePair<string, Country> country_loopVariable in World.Countries)
+            foreach (KeyValuePair<string, Country> countryEntry in World.Countries)
             {
-                countryNames[n++] = country_loopVariable.Value.Name;
+                countryNames[n++] = countryEntry.Value.Name;
             }
 
             loadData();
@@ -519,7 +519,7 @@ namespace WorldClockPC
                 {
                     Mode = modes.edit;
                     Vector2 position = ScreenSpaceToGPS(new Vector2(ptCursor.X, ptCursor.Y) - OffsetImage);
-                    CreateLocationForm dialog = new CreateLocationForm(null, mCreateFormPosition, this, msCreateLocatioName, position, miUTCindex, miDSTindex);
+                    CreateLocationForm dialog = new CreateLocationForm(null, mCreateFormPosition, this, msCreateLocationName, position, miUTCindex, miDSTindex);
                     mbMouseDown = false;
                     dialog.ShowDialog();
                 }
@@ -691,7 +691,7 @@ namespace WorldClockPC
             {
                 case modes.replaceLocation:
                     {
-                        int index = getCurrentLocationIndex();
+                        int index = getSelectedLocationIndex();
                         maLocations[index] = new MyLocation(location);
                         if (viewCentredOnIndex == index)
                         {
@@ -765,7 +765,7 @@ namespace WorldClockPC
 
         public void ChangeLocationDST(dstOptions option)
         {
-            int index = getCurrentLocationIndex();
+            int index = getSelectedLocationIndex();
             if (index != -1)
             {
                 maLocations[index].DSTOption = option;
@@ -790,11 +790,11 @@ namespace WorldClockPC
             gmSelectedLocation = maLocations[index].Location;
             int menuItemCount = displayPopUpMenu();
 
-            int clickYtemp = Graphics.Height() - miBottomBorderY;
+            int barTopY = Graphics.Height() - miBottomBorderY;
             int menuHeight = menuItemCount * 22;
-            int correctedY = clickYtemp - menuHeight;
+            int menuTopY = barTopY - menuHeight;
                 
-            ContextMenuStrip.Show(this, new System.Drawing.Point(maLocations[index].X - 80, correctedY));
+            ContextMenuStrip.Show(this, new System.Drawing.Point(maLocations[index].X - 80, menuTopY));
         }
 
         /// <summary>
@@ -853,7 +853,7 @@ namespace WorldClockPC
 
         public void DisplayTime(Boolean enabled)
         {
-            int index = getCurrentLocationIndex();
+            int index = getSelectedLocationIndex();
             if (index != -1)
             {
                 maLocations[index].TimeOverlay = enabled;
@@ -864,7 +864,7 @@ namespace WorldClockPC
         {
             get
             {
-                int index = getCurrentLocationIndex();
+                int index = getSelectedLocationIndex();
                 if (index != -1)
                 {
                     return maLocations[index].TimeOverlay;
@@ -881,14 +881,14 @@ namespace WorldClockPC
         {
             get
             {
-                return maLocations[getCurrentLocationIndex()].DSTOption;
+                return maLocations[getSelectedLocationIndex()].DSTOption;
             }
         }
 
         /// <summary>
         /// Returns the bar slot holding gmSelectedLocation, or -1 when it is not on the bar.
         /// </summary>
-        int getCurrentLocationIndex()
+        int getSelectedLocationIndex()
         {
             int index = -1;
             for (int i = 0; i < kiMaxLocations; i++)
@@ -917,8 +917,8 @@ namespace WorldClockPC
 
             int daylightSavingsOffset;
             daylightSavingsOffset = GetDSToffsetInMinutes(currentLocationIndex, date);
-	        float imageScaledHeight;
-	        float imageScaledWidth;
+	        float croppedImageHeight;
+	        float imageWidth;
             
             int imageLeftBoundary;
             int imageRightBoundary;
@@ -944,8 +944,8 @@ namespace WorldClockPC
                 miBottomBorderY = 60;
                 miTopBorderY = borderOffsetY;
 
-                ScaleImage.X = (Graphics.Width() * 1.0f / (Graphics.ImageWidth(earthImages[(int)style]) * 1.0f));
-                ScaleImage.Y = ((Graphics.Height() - miBottomBorderY) * 1.0f / ((Graphics.ImageHeight(earthImages[(int)style]) - 160) * 1.0f));
+                ScaleImage.X = Graphics.Width() * 1.0f / Graphics.ImageWidth(earthImages[(int)style]);
+                ScaleImage.Y = (Graphics.Height() - miBottomBorderY) * 1.0f / (Graphics.ImageHeight(earthImages[(int)style]) - 160);
 
                 OffsetImage = Vector2.Zero;
             
@@ -954,21 +954,21 @@ namespace WorldClockPC
             {
                 // Fit mode keeps the aspect ratio of the image less kiLocationSpacingMin rows and
                 // letterboxes it. For a 2048x1100 image the aspect uses 2048/1000; a 1600x900
-                // window is wider than 2.048? no, 1.78, so X scale is 1600/2048 = 0.78125.
-                imageScaledHeight = Graphics.ImageHeight(earthImages[(int)style]) - kiLocationSpacingMin;
-                imageScaledWidth = Graphics.ImageWidth(earthImages[(int)style]);
+                // window (1.78) is narrower, so X scale is 1600/2048 = 0.78125.
+                croppedImageHeight = Graphics.ImageHeight(earthImages[(int)style]) - kiLocationSpacingMin;
+                imageWidth = Graphics.ImageWidth(earthImages[(int)style]);
 
-                float imageAspectRatio = imageScaledWidth * 1.0f / (imageScaledHeight * 1.0f);
-                float windowAspectRatio = (Graphics.Width() * 1.0f) / (Graphics.Height() * 1.0f);
+                float imageAspectRatio = imageWidth / croppedImageHeight;
+                float windowAspectRatio = Graphics.Width() * 1.0f / Graphics.Height();
 
                 if (windowAspectRatio > imageAspectRatio)
                 {
-                    ScaleImage.Y = (Graphics.Height()  *1.0f)/ ((Graphics.ImageHeight(earthImages[(int)style]) - kiLocationSpacingMin)*1.0f);
+                    ScaleImage.Y = Graphics.Height() * 1.0f / (Graphics.ImageHeight(earthImages[(int)style]) - kiLocationSpacingMin);
                     ScaleImage.X = ScaleImage.Y;
                 }
                 else
                 {
-                    ScaleImage.X = (Graphics.Width() * 1.0f / (Graphics.ImageWidth(earthImages[(int)style]) * 1.0f));
+                    ScaleImage.X = Graphics.Width() * 1.0f / Graphics.ImageWidth(earthImages[(int)style]);
                     ScaleImage.Y = ScaleImage.X;
                 }
 
@@ -991,14 +991,14 @@ namespace WorldClockPC
             
             // The image handles are divided by the Y scale because the draw scale set later is
             // applied to the handle offset too.
-            for(int i=0; i<3; i++)
+            for(int i=0; i<maxStyles; i++)
             {
                 Graphics.HandleImage(earthImages[i], 0, (int)(-mfImageOffsetY / ScaleImage.Y));
             }
             Graphics.HandleImage(internationalBorders, 0, (int)(-mfImageOffsetY / ScaleImage.Y));
             
 
-            // The sun is placed at the point of latest sunset for the current location's offset
+            // The sun is placed at the point under the sun for the current location's offset
             // including daylight saving, then mapped to image pixels.
             sunPos = calculateNoon(maLocations[currentLocationIndex].Location.UTCoffset + daylightSavingsOffset / 60f);
             sunPos = GPStoScreenSpace(sunPos, false);
@@ -1031,21 +1031,21 @@ namespace WorldClockPC
             sunPos.X += ViewOffsetScaled;
 
             //standardise the position of the sun, relative to central position
-            Vector2 sunPos2 = sunPos + OffsetImage;
+            Vector2 sunCentre = sunPos + OffsetImage;
             float savedSunPosX = sunPos.X;
             sunPos.X -= Graphics.ImageWidth(sunLight) / 2 * ScaleImage.X;
             sunPos.Y -= Graphics.ImageHeight(sunLight) / 2 * ScaleImage.Y;
 
             
-            Vector2 tmp = Vector2.Zero;
+            Vector2 sunWrapOffset = Vector2.Zero;
 
 	        // A second sunlight image one width away covers the part that wraps around the map
 	        // edge; its side follows which half the sun is in.
-	        tmp.X = (Graphics.ImageWidth(sunLight) + 1) * ScaleImage.X;
+	        sunWrapOffset.X = (Graphics.ImageWidth(sunLight) + 1) * ScaleImage.X;
             
             if (sunPos.X > 0)
             {
-                tmp.X = -tmp.X;
+                sunWrapOffset.X = -sunWrapOffset.X;
                 Graphics.HandleImage(sunShade, (int)(Graphics.ImageWidth(sunShade) * 0.75f), Graphics.ImageHeight(sunShade) / 2);
             }
             else
@@ -1066,7 +1066,7 @@ namespace WorldClockPC
 
                 if (sunPos.X != 0)
                 {
-                    Graphics.DrawImage(ref sunLight, sunPos + tmp+OffsetImage);
+                    Graphics.DrawImage(ref sunLight, sunPos + sunWrapOffset+OffsetImage);
                 }
             }
 
@@ -1091,7 +1091,7 @@ namespace WorldClockPC
                         {
                             mbCentreMoving = false;
                         }
-                        float move = (miViewMoveCount * 1.0f) / (miViewMoveMaxCount * 1.0f);
+                        float move = miViewMoveCount * 1.0f / miViewMoveMaxCount;
                         move = BliXNA.Interpolate_Cosine(0, 1, move);
                         diff = diff * move;
                         mfViewOffset = mfViewOffsetFrom + diff;
@@ -1107,26 +1107,26 @@ namespace WorldClockPC
                     mbCentreMoving = false;
                 }
 	        }
-            Vector2 Pos;
-            Pos = mappingOffset;
-            Pos.X += ViewOffsetScaled;
+            Vector2 mapPosition;
+            mapPosition = mappingOffset;
+            mapPosition.X += ViewOffsetScaled;
 
             Graphics.SetBlend(Graphics.BlendModes.Alpha);
             Graphics.Color(Color.White);
-            Graphics.DrawImage(ref earthImages[(int)style], Pos+OffsetImage);
+            Graphics.DrawImage(ref earthImages[(int)style], mapPosition+OffsetImage);
 
             
             // When the map is scrolled a second copy is drawn one image width to the side so no
             // gap shows at the wrapped edge.
             if(ViewOffsetScaled != 0)
             {
-                float xf = Graphics.ImageWidth(earthImages[(int)style]) * ScaleImage.X;
+                float wrapX = Graphics.ImageWidth(earthImages[(int)style]) * ScaleImage.X;
                 if(mfViewOffset > 0)
                 {
-                    xf = -xf;
+                    wrapX = -wrapX;
                 }
-                xf += ViewOffsetScaled;
-                Graphics.DrawImage(ref earthImages[(int)style], xf + OffsetImage.X, Pos.Y + OffsetImage.Y);
+                wrapX += ViewOffsetScaled;
+                Graphics.DrawImage(ref earthImages[(int)style], wrapX + OffsetImage.X, mapPosition.Y + OffsetImage.Y);
             }
 
             
@@ -1148,7 +1148,7 @@ namespace WorldClockPC
             Graphics.DrawImage(ref sunLight, sunPos+OffsetImage);
             if (sunPos.X != 0)
             {
-                Graphics.DrawImage(ref sunLight, sunPos + tmp + OffsetImage);
+                Graphics.DrawImage(ref sunLight, sunPos + sunWrapOffset + OffsetImage);
             }
 
             Graphics.SetBlend(Graphics.BlendModes.Alpha);
@@ -1164,7 +1164,7 @@ namespace WorldClockPC
             Graphics.SetColor(Color.White);
             // display light-side
             Graphics.SetBlend(Graphics.BlendModes.Multiply);
-            Graphics.DrawImage(ref sunShade, sunPos2);
+            Graphics.DrawImage(ref sunShade, sunCentre);
             
             Graphics.SetScale(ScaleImage);
         	
@@ -1175,17 +1175,17 @@ namespace WorldClockPC
                 Graphics.SetBlend(Graphics.BlendModes.Multiply);
                 Graphics.SetColor(Color.White);
 
-                Graphics.DrawImage(ref internationalBorders, Pos+OffsetImage);
+                Graphics.DrawImage(ref internationalBorders, mapPosition+OffsetImage);
                 if (ViewOffsetScaled != 0)
                 {
-                    float xf = Graphics.ImageWidth(earthImages[(int)style]) * ScaleImage.X;
+                    float wrapX = Graphics.ImageWidth(earthImages[(int)style]) * ScaleImage.X;
                     if (ViewOffsetScaled > 0)
                     {
-                        xf = -xf;
+                        wrapX = -wrapX;
                     }
-                    xf += ViewOffsetScaled;
+                    wrapX += ViewOffsetScaled;
 
-                    Graphics.DrawImage(ref internationalBorders, xf + OffsetImage.X, Pos.Y + OffsetImage.Y);
+                    Graphics.DrawImage(ref internationalBorders, wrapX + OffsetImage.X, mapPosition.Y + OffsetImage.Y);
                 }
 
                 Graphics.SetColor(Color.White);
@@ -1285,12 +1285,12 @@ namespace WorldClockPC
 	            if(topBarOption == topBarOptions.Simple || mbDaylightExplorer)
                 {
 		            float halfSunWidthScaled = (mappingScale.X*ScaleImage.X)/2;
-		            String tts;
-		            tts = date.ToString("D", CultureInfo.CreateSpecificCulture("en-US"));
+		            String dateText;
+		            dateText = date.ToString("D", CultureInfo.CreateSpecificCulture("en-US"));
 		            Graphics.Color(255, 255, 255);
 		            BliXNA.SetFont(fontSmall);
                     int timeStringWidth;
-                    timeStringWidth = BliXNA.StringWidth(ref tts);
+                    timeStringWidth = BliXNA.StringWidth(ref dateText);
                     
                     int labelCentralPointX;
 		            labelCentralPointX = (int)(savedSunPosX);
@@ -1308,60 +1308,60 @@ namespace WorldClockPC
                         {
                             labelCentralPointX = timeStringWidth / 2 + 10;
                         }
-                        Graphics.DrawText(ref tts, labelCentralPointX + (int)OffsetImage.X, miTopBorderY - 30 + 4, true);
+                        Graphics.DrawText(ref dateText, labelCentralPointX + (int)OffsetImage.X, miTopBorderY - 30 + 4, true);
                     }
 
 		            if(!mbDaylightExplorer)
                     {
                         int tomorrowStringWidth = BliXNA.StringWidth(ref ksTomorrow);
-                        int Xtmr = (int)(savedSunPosX + halfSunWidthScaled - tomorrowStringWidth);
-                        Xtmr +=  (int)OffsetImage.X;
+                        int tomorrowX = (int)(savedSunPosX + halfSunWidthScaled - tomorrowStringWidth);
+                        tomorrowX +=  (int)OffsetImage.X;
 			            // Tomorrow and Yesterday labels sit at the sunlight edges and are drawn
 			            // only when they do not overlap the centred date label.
-			            if(Xtmr + tomorrowStringWidth > imageRightBoundary - 40 || Xtmr < 34)
-                            Xtmr = imageRightBoundary - tomorrowStringWidth - 30;
+			            if(tomorrowX + tomorrowStringWidth > imageRightBoundary - 40 || tomorrowX < 34)
+                            tomorrowX = imageRightBoundary - tomorrowStringWidth - 30;
 
                         int yesterdayStringWidth = BliXNA.StringWidth(ref ksYesterday);
-                        int Xytd = (int)(savedSunPosX - halfSunWidthScaled) + 30;
-                        if (Xytd + yesterdayStringWidth > mappingScale.X - 40)
+                        int yesterdayX = (int)(savedSunPosX - halfSunWidthScaled) + 30;
+                        if (yesterdayX + yesterdayStringWidth > mappingScale.X - 40)
                         {
-                            Xytd = 30;
+                            yesterdayX = 30;
                         }
 
                         Graphics.DrawImage(ref offsetMarker, savedSunPosX + OffsetImage.X, miTopBorderY - 30 + 34);
-                        int tmpoffsetPosition = (int)(savedSunPosX - halfSunWidthScaled + OffsetImage.X);
-                        if(tmpoffsetPosition > imageLeftBoundary)
+                        int edgeMarkerX = (int)(savedSunPosX - halfSunWidthScaled + OffsetImage.X);
+                        if(edgeMarkerX > imageLeftBoundary)
                         {
-                            Graphics.DrawImage(ref offsetMarker,tmpoffsetPosition, miTopBorderY - 30 + 34);
+                            Graphics.DrawImage(ref offsetMarker,edgeMarkerX, miTopBorderY - 30 + 34);
                         }
 
-                        tmpoffsetPosition = (int)(savedSunPosX + halfSunWidthScaled + OffsetImage.X);
-                        if(tmpoffsetPosition < imageRightBoundary)
+                        edgeMarkerX = (int)(savedSunPosX + halfSunWidthScaled + OffsetImage.X);
+                        if(edgeMarkerX < imageRightBoundary)
                         {
                             Graphics.DrawImage(ref offsetMarker, savedSunPosX + halfSunWidthScaled + OffsetImage.X, miTopBorderY - 30 + 34);
                         }
 
-			            if(Xtmr - tomorrowStringWidth/2 > labelCentralPointX + OffsetImage.X + timeStringWidth/2)
+			            if(tomorrowX - tomorrowStringWidth/2 > labelCentralPointX + OffsetImage.X + timeStringWidth/2)
                         {
-                            Graphics.DrawText(ref ksTomorrow, Xtmr-30, miTopBorderY - 30 + 4);
-                            if (Xtmr < imageRightBoundary-10)
+                            Graphics.DrawText(ref ksTomorrow, tomorrowX-30, miTopBorderY - 30 + 4);
+                            if (tomorrowX < imageRightBoundary-10)
                             {
-                                Graphics.DrawImage(ref arrowRight, Xtmr + tomorrowStringWidth - 12, miTopBorderY - 30 + 14);
+                                Graphics.DrawImage(ref arrowRight, tomorrowX + tomorrowStringWidth - 12, miTopBorderY - 30 + 14);
                             }
                         }
 
-                        Xytd += (int)OffsetImage.X;
-                        if (Xytd < imageLeftBoundary + 30)
+                        yesterdayX += (int)OffsetImage.X;
+                        if (yesterdayX < imageLeftBoundary + 30)
                         {
-                            Xytd = imageLeftBoundary + 30;
+                            yesterdayX = imageLeftBoundary + 30;
                         }
 
-			            if(Xytd + yesterdayStringWidth < labelCentralPointX + (int)OffsetImage.X - timeStringWidth/2)
+			            if(yesterdayX + yesterdayStringWidth < labelCentralPointX + (int)OffsetImage.X - timeStringWidth/2)
                         {
-                            Graphics.DrawText(ref ksYesterday, Xytd, miTopBorderY - 30 + 4);
-                            if (Xytd > imageLeftBoundary)
+                            Graphics.DrawText(ref ksYesterday, yesterdayX, miTopBorderY - 30 + 4);
+                            if (yesterdayX > imageLeftBoundary)
                             {
-                                Graphics.DrawImage(ref arrowLeft, Xytd - 17, miTopBorderY - 30 + 14);
+                                Graphics.DrawImage(ref arrowLeft, yesterdayX - 17, miTopBorderY - 30 + 14);
                             }
                         }
 
@@ -1374,14 +1374,14 @@ namespace WorldClockPC
 		            // Offsets mode draws 24 hour marks spread across the window; labels run 12
 		            // down to 0 and up to 11, with minus signs on the left half and plus signs
 		            // right of zero, all wrapped by the view offset.
-		            float maxTimeLabelCentralPointX = Graphics.Width()/24f;
+		            float hourSpacing = Graphics.Width()/24f;
 
                     int i;
 		            for(i=0; i<24; i++)
 		            {
-                        float Ctmr = offsetWrap(i * maxTimeLabelCentralPointX); 
+                        float markerX = offsetWrap(i * hourSpacing); 
 
-			            Graphics.DrawImage(ref offsetMarker,Ctmr, miTopBorderY-30 + 34);
+			            Graphics.DrawImage(ref offsetMarker,markerX, miTopBorderY-30 + 34);
                     }
 
                     int labelOffsetY;
@@ -1398,10 +1398,10 @@ namespace WorldClockPC
 
 		            for(i=0; i<24; i++)
 		            {
-                        float Ctmr = offsetWrap(i * maxTimeLabelCentralPointX); 
+                        float markerX = offsetWrap(i * hourSpacing); 
 
-			            String tts = Math.Abs(i-12).ToString();
-			            Graphics.DrawText(ref tts, (int)Ctmr - 5, miTopBorderY-30 + labelOffsetY);
+			            String hourText = Math.Abs(i-12).ToString();
+			            Graphics.DrawText(ref hourText, (int)markerX - 5, miTopBorderY-30 + labelOffsetY);
                     }
 
                     BliXNA.SetFont(fontTiny);
@@ -1409,12 +1409,12 @@ namespace WorldClockPC
 		            {
 			            if(i < 12)
                         {
-                            Graphics.DrawText(ref ksMinus, (int)offsetWrap((i * maxTimeLabelCentralPointX) - 11), miTopBorderY - 30 + 4);
+                            Graphics.DrawText(ref ksMinus, (int)offsetWrap((i * hourSpacing) - 11), miTopBorderY - 30 + 4);
 			            
                         }
                         else if (i != 12)
                         {
-				            Graphics.DrawText(ref ksPlus, (int)offsetWrap((i * maxTimeLabelCentralPointX) - 14), miTopBorderY - 30 + 4);
+				            Graphics.DrawText(ref ksPlus, (int)offsetWrap((i * hourSpacing) - 14), miTopBorderY - 30 + 4);
 			            }
                     }
 	            }
@@ -1434,9 +1434,9 @@ namespace WorldClockPC
                     // frames, or moved more than 40 pixels, starts a drag. Places already on the
                     // bar cannot be dragged.
                     gmMouseOverLocationCache = gmMouseOverLocation;
-                    Boolean findInLocationsBool = findInMyLocations(gmMouseOverLocation);
+                    Boolean isOnBar = findInMyLocations(gmMouseOverLocation);
 
-                    if (gmMouseOverLocation != null && !findInLocationsBool && Mode == modes.edit)
+                    if (gmMouseOverLocation != null && !isOnBar && Mode == modes.edit)
                     {
                         if (mbMouseDown)
                         {
@@ -1449,7 +1449,7 @@ namespace WorldClockPC
                         }
                     }
 
-                    if (mbMouseDown && !mbMouseDownCache && !findInLocationsBool)
+                    if (mbMouseDown && !mbMouseDownCache && !isOnBar)
                     {
                         if (gmMouseOverLocation != null)
                         {
@@ -1486,9 +1486,9 @@ namespace WorldClockPC
 
                             Vector2 difference = Vector2.Zero;
 
-                            foreach (KeyValuePair<string, Country> country_loopVariable in World.Countries)
+                            foreach (KeyValuePair<string, Country> countryEntry in World.Countries)
                             {
-                                Country country = country_loopVariable.Value;
+                                Country country = countryEntry.Value;
 
                                 foreach (Country.Location location in country.Locations)
                                 {
@@ -1639,9 +1639,9 @@ namespace WorldClockPC
                                 first = false;
                             }
 
-                            Vector2 vtmp = label.Position;
-                            vtmp.Y = firstY + labelOffset;
-                            label.Position = vtmp;
+                            Vector2 labelPosition = label.Position;
+                            labelPosition.Y = firstY + labelOffset;
+                            label.Position = labelPosition;
                             labelOffset += 35;
                         }
 
@@ -1940,7 +1940,7 @@ namespace WorldClockPC
                 BliXNA.WriteByte(fos, (byte)topBarOption);
                 BliXNA.WriteByte(fos, (byte)viewCentredOnIndex);
 
-                Country userLocations = World.FindCountryFromName("User Locations");
+                Country userLocations = World.FindCountryFromName(msUserLocations);
                 if (userLocations == null)
                 {
                     BliXNA.WriteShort(fos, 0);
@@ -2016,7 +2016,7 @@ namespace WorldClockPC
                 mb24Hour = Convert.ToBoolean(BliXNA.ReadByte(fis));
                 mbStretchToFit = Convert.ToBoolean(BliXNA.ReadByte(fis));
                 topBarOption = (topBarOptions)BliXNA.ReadByte(fis);
-                viewCentredOnIndex = (int)BliXNA.ReadByte(fis);
+                viewCentredOnIndex = BliXNA.ReadByte(fis);
 
                 int count = BliXNA.ReadShort(fis);
                 if (count > 0)
@@ -2027,7 +2027,7 @@ namespace WorldClockPC
                         float longitude = BliXNA.ReadFloat(fis);
                         float latitude = BliXNA.ReadFloat(fis);
                         float utcOffset = BliXNA.ReadFloat(fis);
-                        int dstRuleIndex = (int)BliXNA.ReadByte(fis);
+                        int dstRuleIndex = BliXNA.ReadByte(fis);
                         DaylightSaving dstRule = null;
                         if (dstRuleIndex != 255)
                         {
@@ -2038,7 +2038,7 @@ namespace WorldClockPC
                     }
                 }
 
-                currentLocationIndex = (int)BliXNA.ReadByte(fis);
+                currentLocationIndex = BliXNA.ReadByte(fis);
                 for (int index = 0; index < kiMaxLocations; index++)
                 {
                     String countryName = BliXNA.ReadString(fis);
@@ -2049,7 +2049,7 @@ namespace WorldClockPC
                     else
                     {
                         Country country = World.FindCountryFromName(countryName);
-                        int capitalIndex = (int)BliXNA.ReadByte(fis);
+                        int locationIndex = BliXNA.ReadByte(fis);
                         // In the trial screensaver, slots after the first are replaced by random
                         // places; the saved DST byte is still read so later fields stay aligned.
                         bool readTrialData = (isTrial && ScreensaverMode == ScreensaverModes.screensaver && index > 0);
@@ -2069,7 +2069,7 @@ namespace WorldClockPC
                         }
                         else
                         {
-                            maLocations[index] = new MyLocation(country.Locations[capitalIndex]);
+                            maLocations[index] = new MyLocation(country.Locations[locationIndex]);
                         }
 
                         maLocations[index].TimeOverlay = Convert.ToBoolean(BliXNA.ReadByte(fis));
@@ -2113,32 +2113,32 @@ namespace WorldClockPC
             //	define here the bar of user defined locations
             do
             {
-                int arrayLength = 0;
+                int filledCount = 0;
                 for (i = 0; i < maLocations.Length; i++)
                 {
                     if (maLocations[i] != null)
                     {
-                        arrayLength++;
+                        filledCount++;
                     }
                 }
                 float centre = Graphics.Width() / 2;
                 // Assumes at least one slot is filled; an empty bar would divide by zero.
-                float space = Graphics.Width() / arrayLength;
+                float space = Graphics.Width() / filledCount;
                 if (space < kiLocationSpacingMin)
                 {
                     space = kiLocationSpacingMin;
                 }
-                if (arrayLength != 1)
+                if (filledCount != 1)
                 {
-                    centre -= space * ((arrayLength - 1) * 0.5f);
+                    centre -= space * ((filledCount - 1) * 0.5f);
                 }
                 String text;
                 int strWidth;
 
 
-                if (maLocationsSorted == null || maLocationsSorted.Length != arrayLength)
+                if (maLocationsSorted == null || maLocationsSorted.Length != filledCount)
                 {
-                    maLocationsSorted = new MyLocation[arrayLength];
+                    maLocationsSorted = new MyLocation[filledCount];
                 }
 
                 Graphics.SetAlpha(1);
@@ -2150,15 +2150,15 @@ namespace WorldClockPC
 	            	if (maLocations[i] != null)
                     {
                         maLocationsSorted[j++] = maLocations[i];
-                        Vector2 posTmp;
-                        posTmp = GPStoScreenSpace(maLocations[i].Location.Position, false, false);
-                        posTmp = ScreenSpaceToWindow(posTmp, true);
-                        if (posTmp.Y + OffsetImage.Y > miTopBorderY && posTmp.Y + OffsetImage.Y < Graphics.Height() - miBottomBorderY)
+                        Vector2 pinPosition;
+                        pinPosition = GPStoScreenSpace(maLocations[i].Location.Position, false, false);
+                        pinPosition = ScreenSpaceToWindow(pinPosition, true);
+                        if (pinPosition.Y + OffsetImage.Y > miTopBorderY && pinPosition.Y + OffsetImage.Y < Graphics.Height() - miBottomBorderY)
                         {
-                            Graphics.DrawImage(ref pinImage, posTmp + OffsetImage, i);
+                            Graphics.DrawImage(ref pinImage, pinPosition + OffsetImage, i);
                         }
 
-                        maLocations[i].Location.PixelX = posTmp.X;
+                        maLocations[i].Location.PixelX = pinPosition.X;
                     }
                 }
 
@@ -2179,11 +2179,11 @@ namespace WorldClockPC
 
                         if (maLocations[j].TimeOverlay)
                         {
-                            Vector2 vtmp = GPStoScreenSpace(maLocationsSorted[i].Location.Position, false, false);
-                            vtmp = ScreenSpaceToWindow(vtmp, true);
-                            vtmp += OffsetImage;
-                            vtmp.X += 8;
-                            vtmp.Y += 3;
+                            Vector2 overlayPosition = GPStoScreenSpace(maLocationsSorted[i].Location.Position, false, false);
+                            overlayPosition = ScreenSpaceToWindow(overlayPosition, true);
+                            overlayPosition += OffsetImage;
+                            overlayPosition.X += 8;
+                            overlayPosition.Y += 3;
                             int width;
                             if (j == currentLocationIndex)
                             {
@@ -2194,12 +2194,12 @@ namespace WorldClockPC
                                 width = 68;
                             }
 
-                            if (vtmp.X > Graphics.Width() - width - kiMouseDown)
+                            if (overlayPosition.X > Graphics.Width() - width - kiMouseDown)
                             {
-                                vtmp.X = Graphics.Width() - width - kiMouseDown;
+                                overlayPosition.X = Graphics.Width() - width - kiMouseDown;
                             }
-                            overlayRectangles[j].X = (int)(vtmp.X) - 7;
-                            overlayRectangles[j].Y = (int)vtmp.Y + 3 - 12;
+                            overlayRectangles[j].X = (int)(overlayPosition.X) - 7;
+                            overlayRectangles[j].Y = (int)overlayPosition.Y + 3 - 12;
                             overlayRectangles[j].Width = width;
                             overlayRectangles[j].Height = 34;
                         }
@@ -2231,25 +2231,25 @@ namespace WorldClockPC
                             // Another place's time is local time shifted by the difference between
                             // both places' UTC-plus-DST offsets in minutes; the local clock is
                             // taken as the current location's time.
-                            int daylightSavingsOffset;
-                            daylightSavingsOffset = GetDSToffsetInMinutes(currentLocationIndex, date);
-                            daylightSavingsOffset += (int)(maLocations[currentLocationIndex].Location.UTCoffset * 60);
+                            int currentOffsetMinutes;
+                            currentOffsetMinutes = GetDSToffsetInMinutes(currentLocationIndex, date);
+                            currentOffsetMinutes += (int)(maLocations[currentLocationIndex].Location.UTCoffset * 60);
 
-                            int daylightSavingsOffsetFrom;
-                            daylightSavingsOffsetFrom = GetDSToffsetInMinutes(j, date);
-                            daylightSavingsOffsetFrom += (int)(maLocationsSorted[i].Location.UTCoffset * 60);
+                            int otherOffsetMinutes;
+                            otherOffsetMinutes = GetDSToffsetInMinutes(j, date);
+                            otherOffsetMinutes += (int)(maLocationsSorted[i].Location.UTCoffset * 60);
 
-                            DateTime today = DateTime.Now.AddMinutes(-daylightSavingsOffset);
-                            today = today.AddMinutes(daylightSavingsOffsetFrom);
+                            DateTime otherTime = DateTime.Now.AddMinutes(-currentOffsetMinutes);
+                            otherTime = otherTime.AddMinutes(otherOffsetMinutes);
 
                             if (mb24Hour)
                             {
-                                text = today.ToString("HH:mm");
+                                text = otherTime.ToString("HH:mm");
                                 strWidth = 60;
                             }
                             else
                             {
-                                text = today.ToString("h:mm tt");
+                                text = otherTime.ToString("h:mm tt");
 
                                 strWidth = BliXNA.StringWidth(ref text) + 14;
                             }
@@ -2269,27 +2269,27 @@ namespace WorldClockPC
                     {
                         if (ptCursor.Y > Graphics.Height() - miBottomBorderY)
                         {
-                            if (arrayLength < 4)
+                            if (filledCount < kiMaxLocations)
                             {
                                 if (miInsertCursorOverButtonIndex == -1)
                                 {
                                     float distanceRight = Graphics.Width();
                                     float distanceLeft = Graphics.Width();
 
-                                    Vector2 mouseLongLat = GPStoScreenSpace(gmMouseOverLocation.Position, false, false);
-                                    mouseLongLat = ScreenSpaceToWindow(mouseLongLat, true);
-                                    float distance = mouseLongLat.X;
+                                    Vector2 draggedPosition = GPStoScreenSpace(gmMouseOverLocation.Position, false, false);
+                                    draggedPosition = ScreenSpaceToWindow(draggedPosition, true);
+                                    float draggedX = draggedPosition.X;
 
                                     for (i = 0; i < maLocationsSorted.Length; i++)
                                     {
-                                        float tmpX = maLocationsSorted[i].Location.PixelX - distance;
+                                        float tmpX = maLocationsSorted[i].Location.PixelX - draggedX;
                                         if (tmpX < distanceRight && tmpX >= 0)
                                         {
                                             distanceRight = tmpX;
                                             miInsertClosestIndexOnRight = i;
                                         }
 
-                                        tmpX = distance - maLocationsSorted[i].Location.PixelX;
+                                        tmpX = draggedX - maLocationsSorted[i].Location.PixelX;
                                         if (tmpX < distanceLeft && tmpX >= 0)
                                         {
                                             distanceLeft = tmpX;
@@ -2471,9 +2471,9 @@ namespace WorldClockPC
         /// </summary>
         public void DeleteLocations(int[] selectedIndices)
         {
-            int locationsindex = -1;
+            int barIndex = -1;
 
-            Country country = World.FindCountryFromName("User Locations");
+            Country country = World.FindCountryFromName(msUserLocations);
 
             for (int i = selectedIndices.Length - 1; i >= 0; i--)
             {
@@ -2485,22 +2485,22 @@ namespace WorldClockPC
                     {
                         if (country.Locations[j] == maLocations[k].Location)
                         {
-                            locationsindex = k;
+                            barIndex = k;
                             break;
                         }
                     }
                 }
 
-                if (locationsindex > -1)
+                if (barIndex > -1)
                 {
-                    if (locationsindex == currentLocationIndex)
+                    if (barIndex == currentLocationIndex)
                     {
                         warningMessage = new Warning("Cannot Delete Current Location");
                         return;
                     }
                     else
                     {
-                        maLocations[locationsindex] = null;
+                        maLocations[barIndex] = null;
                     }
                 }
 
@@ -2653,46 +2653,42 @@ namespace WorldClockPC
         }
 
         /// <summary>
-        /// Finds the longitude with the latest sunset for the given offset, then searches latitude
-        /// at that longitude and stops once the value starts to fall.
+        /// Finds the longitude where the sun stands highest for the given offset, then searches
+        /// latitude at that longitude and stops once the sun starts to sink.
         /// </summary>
         Vector2 calculateNoon(float UTCoffset)
         {
-            int longitudeCounterCounter = 0;
-            int latitudeCounter = 0;
-            double loCounterCounter = 0;
+            int noonLongitude = 0;
+            int noonLatitude = 0;
+            double previousCosZenith = 0;
 
-            double jdTmp, risiTmp, sunsetTmp;
-            double loCounter = 0;
+            double azimuth, zenith, cosZenith;
+            double maxCosZenith = 0;
 
-            {
-		        for(int i_tmpK=180; i_tmpK>=-180; i_tmpK--) 
+		        for(int longitude=180; longitude>=-180; longitude--) 
                 {
-			        NAA.calcSun(date, 0, (double)(i_tmpK), -UTCoffset, false, out jdTmp, out risiTmp, out sunsetTmp);
-			        if(loCounter < sunsetTmp) 
+			        NAA.calcSun(date, 0, longitude, -UTCoffset, false, out azimuth, out zenith, out cosZenith);
+			        if(maxCosZenith < cosZenith) 
                     {
-				        loCounter = sunsetTmp;
-				        longitudeCounterCounter = i_tmpK;
+				        maxCosZenith = cosZenith;
+				        noonLongitude = longitude;
 			        }
-			        loCounterCounter = sunsetTmp;
 		        }
 
-		        loCounter = 0;
-		        loCounterCounter = 0;
-		        for(int i=-90; i<=90; i++) 
+		        maxCosZenith = 0;
+		        for(int latitude=-90; latitude<=90; latitude++) 
                 {
-			        NAA.calcSun(date, (double)(i), longitudeCounterCounter, -UTCoffset, false, out jdTmp, out risiTmp, out sunsetTmp);
-			        if(loCounter < sunsetTmp) 
+			        NAA.calcSun(date, latitude, noonLongitude, -UTCoffset, false, out azimuth, out zenith, out cosZenith);
+			        if(maxCosZenith < cosZenith) 
                     {
-				        loCounter = sunsetTmp;
-				        latitudeCounter = i;
+				        maxCosZenith = cosZenith;
+				        noonLatitude = latitude;
 			        }
-			        if(sunsetTmp < loCounterCounter) break;
-			        loCounterCounter = sunsetTmp;
+			        if(cosZenith < previousCosZenith) break;
+			        previousCosZenith = cosZenith;
 		        }
-		    }
 
-            return new Vector2(longitudeCounterCounter, latitudeCounter);
+            return new Vector2(noonLongitude, noonLatitude);
         }
 
         void calcSunRiseSunset(int latitudeDegrees, int longitudeDegrees)
@@ -2701,17 +2697,17 @@ namespace WorldClockPC
 	        bool mbNoSunset = false;
 
 	        // calculate todays Julian Date (fractional, where noon = 0.5)
-	        double jdTmp = NAA.calcJD(date.Year, date.Month, date.Day);
+	        double julianDay = NAA.calcJD(date.Year, date.Month, date.Day);
 
 			// returns the signed minutes past midnight UTC.
 			// positive values mean after midnight.  Negative values mean before.
-	        double risiTmp = NAA.calcSunriseUTC(jdTmp, longitudeDegrees, latitudeDegrees);
-	        double sunsetTmp = NAA.calcSunsetUTC(jdTmp, longitudeDegrees, latitudeDegrees);
+	        double sunriseMinutes = NAA.calcSunriseUTC(julianDay, longitudeDegrees, latitudeDegrees);
+	        double sunsetMinutes = NAA.calcSunsetUTC(julianDay, longitudeDegrees, latitudeDegrees);
 
             DateTime sunriseUTC = DateTime.Today;
-            if (!double.IsNaN(risiTmp))
+            if (!double.IsNaN(sunriseMinutes))
             {
-                sunriseUTC = sunriseUTC.AddMinutes(risiTmp);
+                sunriseUTC = sunriseUTC.AddMinutes(sunriseMinutes);
             }
             else
             {
@@ -2719,9 +2715,9 @@ namespace WorldClockPC
             }
 
             DateTime sunsetUTC = DateTime.Today;
-            if (!double.IsNaN(sunsetTmp))
+            if (!double.IsNaN(sunsetMinutes))
             {
-                sunsetUTC = sunsetUTC.AddMinutes(sunsetTmp);
+                sunsetUTC = sunsetUTC.AddMinutes(sunsetMinutes);
             }
             else
             {
@@ -2747,7 +2743,7 @@ namespace WorldClockPC
             int textWidth = BliXNA.StringWidth(ref text);
             if (textWidth > maxPixelWidth)
             {
-                int textLength = (int)(text.Length * (maxPixelWidth * 1.0f / (textWidth * 1.0f)));
+                int textLength = (int)(text.Length * (maxPixelWidth * 1.0f / textWidth));
                 text = BliXNA.Left(ref text, textLength - ksMaxStringsDots.Length);
                 text += ksMaxStringsDots;
             }
