@@ -41,7 +41,7 @@ namespace WorldClockPC
 				int dayCount = (d - firstDayOfWeek + 7) % 7 + 7 * ((int)dayCountFromStart - 1);
 
 				date = date.AddDays(dayCount);
-				date = date.AddHours((double) hour);
+				date = date.AddHours(hour);
 
 				return date;
 			}
@@ -55,7 +55,7 @@ namespace WorldClockPC
 				int dayCount = (lastDayOfWeek - d + 7) % 7 + 7 * ((int) dayCountFromEnd - 1);
 
 				date = date.Subtract(new TimeSpan(dayCount, 0, 0, 0));
-				date = date.AddHours((double) hour);
+				date = date.AddHours(hour);
 
 				return date;
 			}

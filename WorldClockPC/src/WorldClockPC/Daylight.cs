@@ -33,7 +33,7 @@ namespace WorldClockPC
         /// Only this many vertices of darkSide are valid. The rest hold leftovers from earlier
         /// passes.
         /// </summary>
-        private int darkSidePolyCount; //number of vertices to draw
+        private int darkSideVertexCount; //number of vertices to draw
 
         private Vector2 mappingScale;
         private int longitudeScanned = 180;
@@ -41,7 +41,7 @@ namespace WorldClockPC
         /// Latitude of the terminator found for the current column. Latitudes above 78 and below
         /// -64 are never probed.
         /// </summary>
-        private float y = (float)highestLatitudeToScan;
+        private float y = highestLatitudeToScan;
         private DateTime date;
         private bool vertexDataReady = false;
         private const int highestLatitudeToScan = 78;
@@ -67,7 +67,7 @@ namespace WorldClockPC
         public void Reset()
         {
             longitudeScanned = 180;
-            y = (float)highestLatitudeToScan;
+            y = highestLatitudeToScan;
             vertexCache = new Vector2(0, mappingScale.Y);
             index = 0;
         }
@@ -80,7 +80,7 @@ namespace WorldClockPC
             // resumes at longitudeScanned.
             int endTime = BliXNA.MilliSecs() + 6;//computation can thread over several cycles
 
-            Vector2 tempMAppingPos = Vector2.Zero;
+            Vector2 scanPosition = Vector2.Zero;
             Graphics.Color(Color.Black);
             Graphics.SetAlpha(0.5f);
             Vector2 vertex;
@@ -92,21 +92,21 @@ namespace WorldClockPC
                 // latitude.
                 recursiveSearch(highestLatitudeToScan, lowestLatitudeToScan, ref y, longitudeScanned, UTCoffset, ref resultToDraw, true);
 
-                tempMAppingPos.X = longitudeScanned;
-                tempMAppingPos.Y = y;
+                scanPosition.X = longitudeScanned;
+                scanPosition.Y = y;
 
                 // An all-light column emits no triangles. The next terminator column closes the
                 // gap through vertexCache.
                 if (resultToDraw != searchResults.allLight)//all light is handled by terminatorDarkToLight
                 {
-                    vertex = WorldDrawControl.GPStoScreenSpace(tempMAppingPos, false);
+                    vertex = WorldDrawControl.GPStoScreenSpace(scanPosition, false);
                     // After a light column, the cached X is pulled back one step, giving a
                     // vertical edge at the previous column (the scan runs from 180 down). Its Y
                     // is kept.
                     if (searchResultCache == searchResults.allLight)
                     {
-                        float ytemp = (float)vertexCache.Y;
-                        vertexCache = WorldDrawControl.GPStoScreenSpace(new Vector2(tempMAppingPos.X + longStep, tempMAppingPos.Y), false); //this is to create a vertical separation line between the two
+                        float ytemp = vertexCache.Y;
+                        vertexCache = WorldDrawControl.GPStoScreenSpace(new Vector2(scanPosition.X + longStep, scanPosition.Y), false); //this is to create a vertical separation line between the two
                         vertexCache.Y = ytemp;
                     }
 
@@ -116,11 +116,11 @@ namespace WorldClockPC
                     {
                         if (resultToDraw == searchResults.terminatorDarkToLight)
                         {
-                            vertexCache.Y = (float)(mappingScale.Y + WorldDrawControl.mappingOffset.Y);
+                            vertexCache.Y = mappingScale.Y + WorldDrawControl.mappingOffset.Y;
                         }
                         else
                         {
-                            vertexCache.Y = (float)WorldDrawControl.mappingOffset.Y;
+                            vertexCache.Y = WorldDrawControl.mappingOffset.Y;
                         }
                     }
 
@@ -135,7 +135,7 @@ namespace WorldClockPC
                             // Two triangles fill from the previous and current boundary points
                             // down to the bottom edge.
                             case searchResults.terminatorLightToDark:
-                                bottom = (float)(mappingScale.Y + WorldDrawControl.mappingOffset.Y);
+                                bottom = mappingScale.Y + WorldDrawControl.mappingOffset.Y;
 
                                 darkSideBuffer[index].X = vertexCache.X;
                                 darkSideBuffer[index].Y = vertexCache.Y;
@@ -164,7 +164,7 @@ namespace WorldClockPC
                             // Two triangles fill from the boundary points to the mapping offset
                             // edge.
                             case searchResults.terminatorDarkToLight:
-                                bottom = (float)WorldDrawControl.mappingOffset.Y;
+                                bottom = WorldDrawControl.mappingOffset.Y;
 
                                 darkSideBuffer[index].X = vertex.X;
                                 darkSideBuffer[index].Y = vertex.Y;
@@ -194,8 +194,8 @@ namespace WorldClockPC
                             // Two triangles cover the whole column height between the previous and
                             // current X.
                             case searchResults.allDark:
-                                bottom = (float)WorldDrawControl.mappingOffset.Y;
-                                top = (float)(mappingScale.Y + WorldDrawControl.mappingOffset.Y);
+                                bottom = WorldDrawControl.mappingOffset.Y;
+                                top = mappingScale.Y + WorldDrawControl.mappingOffset.Y;
 
                                 darkSideBuffer[index].X = vertexCache.X;
                                 darkSideBuffer[index].Y = bottom;
@@ -235,7 +235,7 @@ namespace WorldClockPC
                 // half-built list.
                 if (longitudeScanned < -180)
                 {
-                    darkSidePolyCount = index;
+                    darkSideVertexCount = index;
                     Reset();
                     done = true;
                     vertexDataReady = true;
@@ -249,10 +249,10 @@ namespace WorldClockPC
         }
 
         /// <summary>
-        /// lat carries the longitude being scanned. The search halves the latitude range until it
+        /// Searches the column at longitude. The search halves the latitude range until it
         /// spans less than 0.2 degrees, keeping the half where the light state changes.
         /// </summary>
-        private void recursiveSearch(float highestLatitudeToScan, float lowestLatitudeToScan, ref float terminatorLongitude, int lat, float UTCoffset, ref searchResults result, bool firstTest)
+        private void recursiveSearch(float highestLatitudeToScan, float lowestLatitudeToScan, ref float terminatorLatitude, int longitude, float UTCoffset, ref searchResults result, bool firstTest)
         {
             // lightToDark is a field shared by every level of the recursion. It is set only at the
             // top level.
@@ -261,30 +261,30 @@ namespace WorldClockPC
             // Once any level sets a result, all callers return without further sampling.
             if (result != searchResults.none) return;//already searched, stop searching
 
-            float realLowestLatitude = highestLatitudeToScan + 90f;
-            float realHighestLatitude = lowestLatitudeToScan + 90f;
+            float shiftedHighestLatitude = highestLatitudeToScan + 90f;
+            float shiftedLowestLatitude = lowestLatitudeToScan + 90f;
             // This is the midpoint of the two bounds. For 78 and -64: (168 - 26) / 2 + 26 - 90 =
             // 7.
-            float middle = (realLowestLatitude - realHighestLatitude) / 2f + realHighestLatitude - 90f;
+            float middle = (shiftedHighestLatitude - shiftedLowestLatitude) / 2f + shiftedLowestLatitude - 90f;
 
-            SunTimes.NAA.calcSun(date, highestLatitudeToScan, lat, -UTCoffset, false, out azimuth, out zenith, out cosZen);
+            SunTimes.NAA.calcSun(date, highestLatitudeToScan, longitude, -UTCoffset, false, out azimuth, out zenith, out cosZen);
             // A cosZen of exactly 0 is treated as night. Any other value counts as light.
             bool top = cosZen == 0;
 
-            SunTimes.NAA.calcSun(date, middle, lat, -UTCoffset, false, out azimuth, out zenith, out cosZen);
+            SunTimes.NAA.calcSun(date, middle, longitude, -UTCoffset, false, out azimuth, out zenith, out cosZen);
             bool mid = cosZen == 0;
 
-            SunTimes.NAA.calcSun(date, lowestLatitudeToScan, lat, -UTCoffset, false, out azimuth, out zenith, out cosZen);
+            SunTimes.NAA.calcSun(date, lowestLatitudeToScan, longitude, -UTCoffset, false, out azimuth, out zenith, out cosZen);
             bool bottom = cosZen == 0;
 
             // Once the range is this narrow, the midpoint is taken as the boundary. The direction
             // comes from the first level's samples.
-            if (realLowestLatitude - realHighestLatitude < 0.2f)//bounds as close as needed anymore
+            if (shiftedHighestLatitude - shiftedLowestLatitude < 0.2f)//bounds as close as needed anymore
             {
                 if (lightToDark) result = searchResults.terminatorLightToDark;
                 else result = searchResults.terminatorDarkToLight;
 
-                terminatorLongitude = middle;
+                terminatorLatitude = middle;
                 return;
             }
             if (top && mid && bottom)
@@ -301,12 +301,12 @@ namespace WorldClockPC
             // Dark on top and light in the middle puts the boundary in the upper half.
             if (top && !mid)
             {
-                recursiveSearch(highestLatitudeToScan, middle, ref terminatorLongitude, lat, UTCoffset, ref result, false);
+                recursiveSearch(highestLatitudeToScan, middle, ref terminatorLatitude, longitude, UTCoffset, ref result, false);
                 return;
             }
             if (top && mid)
             {
-                recursiveSearch(middle, lowestLatitudeToScan, ref terminatorLongitude, lat, UTCoffset, ref result, false);
+                recursiveSearch(middle, lowestLatitudeToScan, ref terminatorLatitude, longitude, UTCoffset, ref result, false);
                 return;
             }
 
@@ -314,12 +314,12 @@ namespace WorldClockPC
             if (firstTest) lightToDark = true;
             if (mid)
             {
-                recursiveSearch(highestLatitudeToScan, middle, ref terminatorLongitude, lat, UTCoffset, ref result, false);
+                recursiveSearch(highestLatitudeToScan, middle, ref terminatorLatitude, longitude, UTCoffset, ref result, false);
                 return;
             }
 
             //remains condition: !top && !mid && bottom
-            recursiveSearch(middle, lowestLatitudeToScan, ref terminatorLongitude, lat, UTCoffset, ref result, false);
+            recursiveSearch(middle, lowestLatitudeToScan, ref terminatorLatitude, longitude, UTCoffset, ref result, false);
             return;
         }
 
@@ -355,23 +355,23 @@ namespace WorldClockPC
                 }
 
                 Graphics.SetAlpha(0.7f);//also set before be step out of the drawable, not super thread safe, but does the trick
-                // Only the first darkSidePolyCount vertices are drawn. The copy loop still runs
+                // Only the first darkSideVertexCount vertices are drawn. The copy loop still runs
                 // over the whole array.
-                Graphics.DrawPoly(ref darkSideWithOffset, darkSidePolyCount);
+                Graphics.DrawPoly(ref darkSideWithOffset, darkSideVertexCount);
 
                 if (viewOffsetX != 0)//if the is drag, draw the other side
                 {
                     // The width of one map image on screen. The second copy is shifted by this
                     // width against the drag direction, filling the side the map was dragged away
                     // from.
-                    float WidthTiles = Graphics.ImageWidth(WorldDrawControl.earthImages[(int)WorldDrawControl.style]) * WorldDrawControl.ScaleImage.X;
-                    if (viewOffsetX > 0) WidthTiles = -WidthTiles;
+                    float tileWidth = Graphics.ImageWidth(WorldDrawControl.earthImages[(int)WorldDrawControl.style]) * WorldDrawControl.ScaleImage.X;
+                    if (viewOffsetX > 0) tileWidth = -tileWidth;
                     for (int i = 0; i < darkSideWithOffset.Length; i++)
                     {
                         darkSideWithOffset2[i] = darkSideWithOffset[i];
-                        darkSideWithOffset2[i].X += WidthTiles;
+                        darkSideWithOffset2[i].X += tileWidth;
                     }
-                    Graphics.DrawPoly(ref darkSideWithOffset2, darkSidePolyCount);
+                    Graphics.DrawPoly(ref darkSideWithOffset2, darkSideVertexCount);
                 }
             }
         }

@@ -62,11 +62,11 @@ namespace WorldClockPC
 				{
 					// Alpha climbs from 0 towards 1 while fading down and falls back while fading
 					// up; with 30 frames, count 15 gives 0.5.
-					alpha = (float)count / ((float)maxCount * 1.0f);
+					alpha = (float)count / maxCount;
 				}
 				else
 				{
-					alpha = 1.0f - (float)count / ((float)maxCount * 1.0f);
+					alpha = 1.0f - (float)count / maxCount;
 				}
 
 				BlissCommandSet.Graphics.SetColor(Color.Black);

@@ -21,17 +21,17 @@ namespace WorldClockPC
 			// and 3 pixels lower.
 			Vector2 pos = WorldDrawControl.GPStoScreenSpace(location.Position, false, false);
 					pos = WorldDrawControl.ScreenSpaceToWindow(pos,true) + WorldDrawControl.OffsetImage;
-			pos.X = pos.X - ((float)width + 12);
+			pos.X = pos.X - (width + 12);
 			pos.Y = pos.Y + 3;
 
 			position = pos;
 
 			originalPosition = pos;
 
-			// initialPosition is the right hand end of the label, so snapping back moves to a
+			// snapBackTarget is the right hand end of the label, so snapping back moves to a
 			// point width further right than originalPosition.
-			initialPosition = pos;
-			initialPosition.X += width;
+			snapBackTarget = pos;
+			snapBackTarget.X += width;
 		}
 
 		/// <summary>
@@ -95,7 +95,7 @@ namespace WorldClockPC
 			
 			// The step is about 50 / distance per frame, so a 100 pixel snap takes about 2 frames;
 			// it is capped at 0.5 so a short snap still takes 2 frames.
-			snapBackStep = 1 / (Vector2.Distance(fromPosition, initialPosition) * 0.02f);
+			snapBackStep = 1 / (Vector2.Distance(fromPosition, snapBackTarget) * 0.02f);
 			
 			if(snapBackStep > 0.5f) snapBackStep = 0.5f;
 		}
@@ -114,7 +114,7 @@ namespace WorldClockPC
 
 			if(snapBack)
 			{
-				position = Vector2.Lerp(fromPosition, initialPosition, snapBackProgress);
+				position = Vector2.Lerp(fromPosition, snapBackTarget, snapBackProgress);
 				snapBackProgress += snapBackStep;
 
 				// snapBackProgress stays at 1 afterwards, so the alpha lines below make the label
@@ -147,16 +147,16 @@ namespace WorldClockPC
 			BlissCommandSet.Graphics.SetAlpha(0.5f * (1 - snapBackProgress));
 
 			if(centred)
-				BlissCommandSet.Graphics.DrawRoundedRect(position.X - 6 - (float)width / 2, position.Y - 11, (float)width + 12,22,5, true);
+				BlissCommandSet.Graphics.DrawRoundedRect(position.X - 6 - (float)width / 2, position.Y - 11, width + 12,22,5, true);
 			else
 			{
-				BlissCommandSet.Graphics.DrawRoundedRect(position.X - 6, position.Y, (float)width + 12,22,5, true);
+				BlissCommandSet.Graphics.DrawRoundedRect(position.X - 6, position.Y, width + 12,22,5, true);
 				BlissCommandSet.BliXNA.SetFont(WorldDrawControl.fontTiny);
 				WorldDrawControl.DrawOutlinedText(ref countryName, (int)position.X, (int)position.Y - 12);
 			}
 
 			BlissCommandSet.Graphics.SetColor(Color.White);
-			BlissCommandSet.Graphics.SetAlpha(1 * (1 - snapBackProgress));
+			BlissCommandSet.Graphics.SetAlpha(1 - snapBackProgress);
 			BlissCommandSet.BliXNA.SetFont(WorldDrawControl.fontStandard);
 
 			BlissCommandSet.Graphics.DrawText(ref name, position, centred, centred);
@@ -173,7 +173,7 @@ namespace WorldClockPC
 		bool snapBack = false;
 		Vector2 originalPosition;
 		Vector2 fromPosition;
-		Vector2 initialPosition;
+		Vector2 snapBackTarget;
 
 		int width;
 		bool centred = false;

@@ -27,9 +27,9 @@ namespace WorldClockPC
 			// Alpha climbs over the first 25 frames, then 2 - count/25 falls back to zero over
 			// frames 26 to 50.
 			if(count <= fadeInFramesMax)
-				alpha = (float)count / (float)fadeInFramesMax;
+				alpha = (float)count / fadeInFramesMax;
 			else
-				alpha = 2 - ((float)count / (float)fadeInFramesMax);
+				alpha = 2 - ((float)count / fadeInFramesMax);
 
 			BlissCommandSet.Graphics.SetColor(255,255,255);
 			BlissCommandSet.Graphics.SetAlpha(alpha);

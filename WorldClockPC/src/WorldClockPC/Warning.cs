@@ -56,7 +56,7 @@ namespace WorldClockPC
 				if(fadeCount == fadeCountMax)
 					return true;
 
-				alpha = 1 - ((float)fadeCount / (float)fadeCountMax);
+				alpha = 1 - ((float)fadeCount / fadeCountMax);
 			}
 			else
 				count++;
@@ -67,7 +67,7 @@ namespace WorldClockPC
 				width + 8,25,6, true);
 
 			BlissCommandSet.Graphics.SetColor(255,0,0);
-			BlissCommandSet.Graphics.SetAlpha(1 * alpha);
+			BlissCommandSet.Graphics.SetAlpha(alpha);
 			BlissCommandSet.Graphics.DrawText(ref message, x, y, true, true);
 
 			return false;

@@ -664,7 +664,7 @@ namespace WorldClockPC
             }
 
             string name, cityName, longitudeLatitude, utc, DST;
-            string[] longLatSplit = new string[5];
+            string[] longLatSplit;
             int d, m;
             int d2, m2;
             float longitude, latitude;

@@ -29,7 +29,7 @@ namespace WorldClockPC
                     locationListBox.Items.Add("User Locations");
                 }
 
-                String[] locationItems = new String[] {"United States", "United Kingdom", "Australia", "Austria", 
+                String[] countryItems = new String[] {"United States", "United Kingdom", "Australia", "Austria", 
                                                            "Belgium", "Canada", "Denmark", "Finland", "France", "Germany", 
                                                            "Hong Kong", "India", "Ireland", "Italy", "Japan", "Korea, South", 
                                                            "Mexico", "Netherlands", "New Zealand", "Norway", "Portugal", 
@@ -38,9 +38,9 @@ namespace WorldClockPC
 
                 
 
-                foreach (String location in locationItems)
+                foreach (String country in countryItems)
                 {
-                    locationListBox.Items.Add(location);
+                    locationListBox.Items.Add(country);
                 }
             }
         }
