@@ -99,7 +99,7 @@ namespace BlissCommandSet
             debugLogDelete();
             // The seed is drawn from the current generator and gmRandom is not reseeded here, so
             // RndSeed reports this number until SeedRnd is called.
-            gmRandomSeed = (int)Rnd(0,(float)Int32.MaxValue);
+            gmRandomSeed = (int)Rnd(0,Int32.MaxValue);
         }
         public static void AppTitle(string title)
         {
@@ -113,8 +113,6 @@ namespace BlissCommandSet
             milliSeconds += now.Second * kiSecondsInMilliseconds;
             milliSeconds += now.Minute * kiMinutesInMilliseconds;
             milliSeconds += now.Hour * kiHoursInMilliseconds;
-            GameTime gmGameTime = new GameTime();
-            double gameMilliseconds = gmGameTime.ElapsedRealTime.TotalMilliseconds;
             return milliSeconds;
         }
 
@@ -227,12 +225,12 @@ namespace BlissCommandSet
         public static float Sin(float angle)
         {
             // Angles are in degrees; this converts them to radians for Math.Sin.
-            angle = angle * ((float)Math.PI / 180.0f);
+            angle = MathHelper.ToRadians(angle);
             return (float)Math.Sin(angle);
         }
         public static float Cos(float angle)
         {
-            angle = angle * ((float)Math.PI / 180.0f);
+            angle = MathHelper.ToRadians(angle);
             return (float)Math.Cos(angle);
         }
         public static float ACos(float c)
@@ -265,9 +263,9 @@ namespace BlissCommandSet
 
             Vector3 euler;
             // x = Heading, y = Attitude, z = Bank
-            euler.X = (float)Math.Atan2((double)2 * ((qw * qy) + (qx * qz)), (double)1 - (2 * (Math.Pow(qy,2) + Math.Pow(qx,2))));
-            euler.Y = (float)Math.Asin((double)2 * ((qw * qx) - (qz * qy)));
-            euler.Z = (float)Math.Atan2((double)2 * ((qw * qz) + (qy * qx)), (double)1 - (2 * (Math.Pow(qx,2) + Math.Pow(qz,2))));
+            euler.X = (float)Math.Atan2(2 * ((qw * qy) + (qx * qz)), 1 - (2 * (Math.Pow(qy,2) + Math.Pow(qx,2))));
+            euler.Y = (float)Math.Asin(2 * ((qw * qx) - (qz * qy)));
+            euler.Z = (float)Math.Atan2(2 * ((qw * qz) + (qy * qx)), 1 - (2 * (Math.Pow(qx,2) + Math.Pow(qz,2))));
             Vector3 newRotation = new Vector3()
             {
                 Y = MathHelper.ToDegrees(euler.X),
@@ -381,7 +379,7 @@ namespace BlissCommandSet
         {
             // The sign of the result follows -Y. A vector with Y of exactly 0 gives sign 0, so the
             // pitch is 0.
-            float zeroUp = Math.Sign(-vector.Y);
+            float pitchSign = Math.Sign(-vector.Y);
             float yaw = VectorYaw(vector);
             // Rotating by the yaw moves the vector into the Y/Z plane. Its angle to
             // Vector3.Backward is then the pitch alone.
@@ -389,7 +387,7 @@ namespace BlissCommandSet
             vector = Vector3.Transform(vector, rotMatrix);
             vector = Vector3.Normalize(vector);
             float dot = Vector3.Dot(vector, Vector3.Backward);
-            float angle = MathHelper.ToDegrees((float)Math.Acos(dot)) * zeroUp;
+            float angle = MathHelper.ToDegrees((float)Math.Acos(dot)) * pitchSign;
             return angle;
         }
         /// <summary>
@@ -624,12 +622,12 @@ namespace BlissCommandSet
         {
             // Four single reads, one per byte, combined by BitConverter in machine byte order.
             // This matches WriteInt's low-byte-first layout on little-endian machines.
-            byte[] myint = new byte[4] { (byte)file.fileStream.ReadByte(), (byte)file.fileStream.ReadByte(), (byte)file.fileStream.ReadByte(), (byte)file.fileStream.ReadByte() };
+            byte[] intBytes = new byte[4] { (byte)file.fileStream.ReadByte(), (byte)file.fileStream.ReadByte(), (byte)file.fileStream.ReadByte(), (byte)file.fileStream.ReadByte() };
             if (file.fileStream.Position >= file.fileStream.Length)
             {
                 file.eof = true;
             }
-            return BitConverter.ToInt32(myint, 0);
+            return BitConverter.ToInt32(intBytes, 0);
         }
 
         public static void WriteInt(TStream file, int myint)
@@ -644,12 +642,12 @@ namespace BlissCommandSet
         public static int ReadShort(TStream file)
         {
             // The result is sign-extended. The bytes FF FF read back as -1, not 65535.
-            byte[] myint = new byte[2] { (byte)file.fileStream.ReadByte(), (byte)file.fileStream.ReadByte() };
+            byte[] shortBytes = new byte[2] { (byte)file.fileStream.ReadByte(), (byte)file.fileStream.ReadByte() };
             if (file.fileStream.Position >= file.fileStream.Length)
             {
                 file.eof = true;
             }
-            return BitConverter.ToInt16(myint, 0);
+            return BitConverter.ToInt16(shortBytes, 0);
         }
 
         /// <summary>
@@ -664,8 +662,8 @@ namespace BlissCommandSet
         public static string ReadString(TStream file)
         {
             // Layout: a 4-byte length, then one byte per character.
-            byte[] strLengths = new byte[4] { (byte)file.fileStream.ReadByte(), (byte)file.fileStream.ReadByte(), (byte)file.fileStream.ReadByte(), (byte)file.fileStream.ReadByte() };
-            int strLength = BitConverter.ToInt32(strLengths, 0);
+            byte[] lengthBytes = new byte[4] { (byte)file.fileStream.ReadByte(), (byte)file.fileStream.ReadByte(), (byte)file.fileStream.ReadByte(), (byte)file.fileStream.ReadByte() };
+            int strLength = BitConverter.ToInt32(lengthBytes, 0);
             string myString = "";
             for (int counter = 0; counter < strLength; counter++)
             {
@@ -698,12 +696,12 @@ namespace BlissCommandSet
 
         public static float ReadFloat(TStream file)
         {
-            byte[] myFloat = new byte[4] { (byte)file.fileStream.ReadByte(), (byte)file.fileStream.ReadByte(), (byte)file.fileStream.ReadByte(), (byte)file.fileStream.ReadByte() };
+            byte[] floatBytes = new byte[4] { (byte)file.fileStream.ReadByte(), (byte)file.fileStream.ReadByte(), (byte)file.fileStream.ReadByte(), (byte)file.fileStream.ReadByte() };
             if (file.fileStream.Position >= file.fileStream.Length)
             {
                 file.eof = true;
             }
-            return BitConverter.ToSingle(myFloat, 0);
+            return BitConverter.ToSingle(floatBytes, 0);
         }
 
         public static void WriteFloat(TStream file, float myfloat)

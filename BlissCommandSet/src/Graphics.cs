@@ -104,7 +104,7 @@ namespace BlissCommandSet
 
         private static Vector2 gmOrigin = Vector2.Zero;
 
-        private static int gbRenderMode = 0;
+        private static int giRenderMode = 0;
 
         internal static BasicEffect PrimitivesBasicEffect;
 
@@ -171,7 +171,7 @@ namespace BlissCommandSet
 
 
         /// <summary>
-        /// Define the graphics device in use, must be set to use xmlpipeline
+        /// Define the graphics device in use, must be set when a Windows Forms control hosts the device
         /// </summary>
         /// <param name="device">The graphicsdevice</param>
         public static void SetDevice(GraphicsDevice device)
@@ -250,7 +250,7 @@ namespace BlissCommandSet
         /// </summary>
         private static void graphicsInitialize(GraphicsDeviceManager graphicsManager)
         {
-            // graphicsManager null when GraphicDevice is defined using XmlPipeline
+            // graphicsManager null when the GraphicsDevice comes from a Windows Forms control
             if (graphicsManager != null)
             {
                 gmDevice = graphicsManager.GraphicsDevice;
@@ -454,7 +454,7 @@ namespace BlissCommandSet
         /// <param name="mode">0 = polygons are drawn as normal, 1 = all polygons are drawn as wire frames, 2 = all polygons are drawn as points</param>
         public static void RenderMode(int mode)
         {
-            gbRenderMode = mode;
+            giRenderMode = mode;
         }
 
 
@@ -465,12 +465,12 @@ namespace BlissCommandSet
         {
             // Byte channels are scaled to 0–1 for the float Color constructor. For example, 255
             // becomes 1.0.
-            SetColor(new Color((float)red / 255f, (float)green / 255f, (float)blue / 255f, (float)alpha / 255f));
+            SetColor(new Color(red / 255f, green / 255f, blue / 255f, alpha / 255f));
         }
 
         public static void Color(byte red, byte green, byte blue)
         {
-            SetColor(new Color((float)red / 255f, (float)green / 255f, (float)blue / 255f));
+            SetColor(new Color(red / 255f, green / 255f, blue / 255f));
         }
 
         public static void Color(Color color)
@@ -726,10 +726,10 @@ namespace BlissCommandSet
             float angle = MathHelper.ToRadians(gmRotation);
             float angle2 = MathHelper.ToRadians(gmRotation + 90);
 
-            Vector2 vertix = endPos - startPos;
-            vertix *= gmScale;
-            Vector2 p1 = new Vector2((float)(vertix.X * Math.Cos(angle)), (float)(vertix.X * Math.Sin(angle)));
-            Vector2 p2 = new Vector2((float)(vertix.Y * Math.Cos(angle2)), (float)(vertix.Y * Math.Sin(angle2)));
+            Vector2 delta = endPos - startPos;
+            delta *= gmScale;
+            Vector2 p1 = new Vector2((float)(delta.X * Math.Cos(angle)), (float)(delta.X * Math.Sin(angle)));
+            Vector2 p2 = new Vector2((float)(delta.Y * Math.Cos(angle2)), (float)(delta.Y * Math.Sin(angle2)));
             endPos = startPos + p1 + p2;
 
             // The draw matrix is applied after rotation and scale, so it transforms the final
@@ -757,13 +757,10 @@ namespace BlissCommandSet
         /// </summary>
         public static void DrawOval(float x, float y, float width, float height, bool solid, float angle_offset, int sides)
         {
-            float deg2rad = (float)Math.PI * 2;
+            float fullTurn = MathHelper.TwoPi;
 
-            float rad = deg2rad / sides;
+            float angleStep = fullTurn / sides;
             float offset = MathHelper.ToRadians(angle_offset);
-
-            float cx = 0;
-            float cy = 0;
 
             // Converts width and height into scaled radii and moves x,y to the centre. For
             // example, x=10, y=20, w=40, h=20 at scale 1 gives radii 20 and 10, a centre of
@@ -793,10 +790,10 @@ namespace BlissCommandSet
                 primitiveLine = getCurrentLineObject();
             }
 
-            for (float angle = rad; angle < deg2rad; angle += rad)
+            for (float angle = angleStep; angle < fullTurn; angle += angleStep)
             {
-                p1.X = x + (cx + width * (float)Math.Cos(angle + offset));
-                p1.Y = y + (cy + height * (float)Math.Sin(angle + offset));
+                p1.X = x + width * (float)Math.Cos(angle + offset);
+                p1.Y = y + height * (float)Math.Sin(angle + offset);
                 if (solid)
                     primitivePoly.Add(p2, p1, new Vector2(x, y), gmDrawColor);
                 else
@@ -890,12 +887,6 @@ namespace BlissCommandSet
 
             Vector2 p = new Vector2(x, y);
 
-            float angle = MathHelper.ToRadians(gmRotation);
-            float angle2 = MathHelper.ToRadians(gmRotation + 90);
-
-            Vector2 vertix = new Vector2((float)Math.Cos(angle), (float)Math.Sin(angle));
-            Vector2 vertix2 = new Vector2((float)Math.Cos(angle2), (float)Math.Sin(angle2));
-            
             p = Vector2.Transform(p, spriteDrawMatrix);
 
             if (solid)
@@ -915,8 +906,8 @@ namespace BlissCommandSet
                 Vector2 t1 = Vector2.Zero, t2 = Vector2.Zero, t3 = Vector2.Zero, t4 = Vector2.Zero;
                 for(int i = 0 ; i <= 90 ; i += 10)
                 {
-                    float agl = MathHelper.ToRadians(i);
-                    Vector2 v = new Vector2((float)Math.Cos(agl) * roundedRadius, (float)Math.Sin(agl) * roundedRadius);
+                    float cornerAngle = MathHelper.ToRadians(i);
+                    Vector2 v = new Vector2((float)Math.Cos(cornerAngle) * roundedRadius, (float)Math.Sin(cornerAngle) * roundedRadius);
 
                     p1 = LT - v;
                     v.Y = -v.Y;
@@ -1239,11 +1230,11 @@ namespace BlissCommandSet
         /// <summary>
         /// Copies an existing image into a new Image object
         /// </summary>
-        /// <param name="Image">The image to copy from</param>
+        /// <param name="source">The image to copy from</param>
         /// <returns>An image object holding the copied image</returns>
-        public static Image CopyImage(Image Image)
+        public static Image CopyImage(Image source)
         {
-            Image image = new Image(Image);
+            Image image = new Image(source);
 
             return image;
         }
@@ -1633,21 +1624,21 @@ namespace BlissCommandSet
         /// </summary>
         private bool linesIntersect(int x1, int y1, int x2, int y2, int x3, int y3, int x4, int y4)
         {
-            float adenominator, bdenominator, denominator;
+            float numeratorA, numeratorB, denominator;
             float ua, ub;
 
-            adenominator = (x4 - x3) * (y1 - y3) - (y4 - y3) * (x1 - x3);
-            bdenominator = (x2 - x1) * (y1 - y3) - (y2 - y1) * (x1 - x3);
+            numeratorA = (x4 - x3) * (y1 - y3) - (y4 - y3) * (x1 - x3);
+            numeratorB = (x2 - x1) * (y1 - y3) - (y2 - y1) * (x1 - x3);
             denominator = (y4 - y3) * (x2 - x1) - (x4 - x3) * (y2 - y1);
 
             if (denominator == 0) // lines are parallel
                 return false;
 
-            ua = adenominator / denominator;
-            ub = bdenominator / denominator;
+            ua = numeratorA / denominator;
+            ub = numeratorB / denominator;
 
-            bool ua_isbetween = (ua >= 0 && ua <= 1) ? true : false;
-            bool ub_isbetween = (ub >= 0 && ub <= 1) ? true : false;
+            bool ua_isbetween = ua >= 0 && ua <= 1;
+            bool ub_isbetween = ub >= 0 && ub <= 1;
 
             if (ua_isbetween && ub_isbetween)
             {
@@ -1907,7 +1898,7 @@ namespace BlissCommandSet
             gmDevice.RenderState.AlphaTestEnable = true;
 
             // set render state mode
-            switch (gbRenderMode)
+            switch (giRenderMode)
             {
                 case (0):
                     gmDevice.RenderState.FillMode = FillMode.Solid;
@@ -1944,7 +1935,7 @@ namespace BlissCommandSet
                 LinkedList<entity> entityChain = maDrawFirst;
 
                 entity[] entityArray = new entity[entityChain.Count];
-                ((ICollection<entity>)entityChain).CopyTo(entityArray, 0);
+                entityChain.CopyTo(entityArray, 0);
 
                 // sort
                 int[] entityKeys = new int[entityChain.Count];
@@ -1971,7 +1962,7 @@ namespace BlissCommandSet
                 LinkedList<entity> entityChain = maDrawZbuffered;
 
                 entity[] entityArray = new entity[entityChain.Count];
-                ((ICollection<entity>)entityChain).CopyTo(entityArray, 0);
+                entityChain.CopyTo(entityArray, 0);
 
                 // sort
                 float[] entityKeys = new float[entityChain.Count];
@@ -2001,7 +1992,7 @@ namespace BlissCommandSet
                 LinkedList<entity> entityChain = maDrawLast;
 
                 entity[] entityArray = new entity[entityChain.Count];
-                ((ICollection<entity>)entityChain).CopyTo(entityArray, 0);
+                entityChain.CopyTo(entityArray, 0);
 
                 // sort
                 int[] entityKeys = new int[entityChain.Count];
@@ -2022,7 +2013,7 @@ namespace BlissCommandSet
             }
 
             // Restores solid fill so later 2D drawing is not wireframe or points.
-            if (gbRenderMode != 0)
+            if (giRenderMode != 0)
                 gmDevice.RenderState.FillMode = FillMode.Solid;
         }
 
@@ -2033,8 +2024,6 @@ namespace BlissCommandSet
         /// </summary>
         private static int render(entity entity, camera camera)
         {
-            Matrix viewMatrix = camera.View; // gets the cameras current view matrix
-
             int retVal = 0;
 
             BoundingSphere sphere = entity.TransformBoundingSphere(entity.BoundingSphere, entity.Matrix);
@@ -2176,26 +2165,22 @@ namespace BlissCommandSet
             DrawObject nextDrawObject;
             DrawObjectTypes nextDrawObjectType;
 
-            imageObject primitive = null;
+            imageObject primitiveImage = null;
             PointObject primitivePoint;
             LineObject primitiveLine;
             PolyObject primitivePoly;
             text2D textObject;
 
-            int order = 0;
-
             stateChangeCount = 0;
             spriteBatchCount = 0;
 
             bool firstRun = true;
-            bool enqueueObjectCountUpdate;
+            bool beginNewBatch;
 
             // get first primitive
             DrawObjectTypes primitiveType = mDrawQueue.Peek().DrawObjectType;
             BlendModes blendMode = BlendModes.Not_Set;
             BlendModes blendModeCache = BlendModes.Not_Set;
-            
-            int queueObjectCount = mDrawQueue.Count;
 
             while (mDrawQueue.Count > 0)
             {
@@ -2204,7 +2189,7 @@ namespace BlissCommandSet
 
                 // order of drawing : point <= line <= poly <= image <= text
 
-                enqueueObjectCountUpdate = false;
+                beginNewBatch = false;
 
                 // does object type need changing
                 if (nextDrawObjectType != primitiveType || firstRun)
@@ -2219,7 +2204,7 @@ namespace BlissCommandSet
                         }
 
                         // restart rendering of objects
-                        enqueueObjectCountUpdate = true;
+                        beginNewBatch = true;
                         firstRun = false;
                     }
                 }
@@ -2229,13 +2214,13 @@ namespace BlissCommandSet
                 {
                     if (nextDrawObjectType == DrawObjectTypes.Image)
                     {
-                        primitive = nextDrawObject.Image;
+                        primitiveImage = nextDrawObject.Image;
 
-                        blendMode = primitive.BlendMode;
+                        blendMode = primitiveImage.BlendMode;
                     }
                     else
                     {
-                        textObject = (text2D)nextDrawObject.Text;
+                        textObject = nextDrawObject.Text;
 
                         blendMode = textObject.blendMode;
                     }
@@ -2247,10 +2232,10 @@ namespace BlissCommandSet
                     {
                         endDrawBatch(primitiveType);
 
-                        enqueueObjectCountUpdate = true;
+                        beginNewBatch = true;
                     }
 
-                    if (enqueueObjectCountUpdate)
+                    if (beginNewBatch)
                     {
                         // The batch always starts with AlphaBlend. The real blend is then written
                         // to the device by setBlendMode; for the modes past Alpha the batch draws
@@ -2269,20 +2254,20 @@ namespace BlissCommandSet
                     {
                         // Blend state is forced on the first image after a type change or a new
                         // Begin, because Begin itself resets render state.
-                        if (nextDrawObjectType != primitiveType || enqueueObjectCountUpdate)
+                        if (nextDrawObjectType != primitiveType || beginNewBatch)
                         {
-                            setBlendMode(primitive.BlendMode, ref blendModeCache, true);
+                            setBlendMode(primitiveImage.BlendMode, ref blendModeCache, true);
                         }
 
-                        if (gbViewportsEnabled == true)
-                            primitive.Draw(ref gmSpriteBatch);
+                        if (gbViewportsEnabled)
+                            primitiveImage.Draw(ref gmSpriteBatch);
                         else
-                            primitive.DrawSimple(ref gmSpriteBatch);
+                            primitiveImage.DrawSimple(ref gmSpriteBatch);
 
                     }
                     else
                     {
-                        textObject = (text2D)nextDrawObject.Text;
+                        textObject = nextDrawObject.Text;
 
                         gmSpriteBatch.DrawString(textObject.font, textObject.txt, textObject.pos, textObject.color);
                     }
@@ -2317,8 +2302,6 @@ namespace BlissCommandSet
                 }
 
                 primitiveType = nextDrawObjectType;
-
-                order++;
             }
 
             // reset global state values
@@ -2346,7 +2329,7 @@ namespace BlissCommandSet
         /// </summary>
         private static void setBlendMode(BlendModes blendMode, ref BlendModes blendModeCache, bool SetModeOverride)
         {
-            if (blendMode != blendModeCache || blendModeCache == 0 || SetModeOverride)
+            if (blendMode != blendModeCache || blendModeCache == BlendModes.Not_Set || SetModeOverride)
             {
                 // candidate for deferred - stats update
                 stateChangeCount++;

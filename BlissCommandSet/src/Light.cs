@@ -94,7 +94,7 @@ namespace BlissCommandSet
         /// <summary>
         /// Set the diffuse color of the light.
         /// </summary>
-        /// <param name="light">Entity index of light</param>
+        /// <param name="lightIndex">Entity index of light</param>
         /// <param name="color">light color</param>
         public static void Color(int lightIndex, Color color)
         {
