@@ -73,7 +73,7 @@ namespace Tests
             Assert.Equal(0, eastern.Offset(new DateTime(2026, 12, 1)));
             // A southern rule's period crosses the new year.
             DaylightSaving australian = DaylightSaving.FindByName("Australian Eastern Time");
-            Assert.Equal(-1, australian.Offset(new DateTime(2026, 1, 15)));
+            Assert.Equal(1, australian.Offset(new DateTime(2026, 1, 15)));
             Assert.Equal(0, australian.Offset(new DateTime(2026, 7, 1)));
             Assert.Contains(DaylightSaving.FindByName("European Union"), DaylightSaving.FindAllInZone(1));
             Assert.DoesNotContain(eastern, DaylightSaving.FindAllInZone(1));
@@ -87,7 +87,7 @@ namespace Tests
             WorldDrawControl.maLocations[0].DSTOption = WorldDrawControl.dstOptions.Off;
             Assert.Equal(0, control.GetDSToffsetInMinutes(0, july));
             WorldDrawControl.maLocations[1].DSTOption = WorldDrawControl.dstOptions.On;
-            Assert.Equal(-60, control.GetDSToffsetInMinutes(1, july));
+            Assert.Equal(60, control.GetDSToffsetInMinutes(1, july));
         }
 
         [Fact]

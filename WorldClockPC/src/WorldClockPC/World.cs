@@ -628,10 +628,9 @@ namespace WorldClockPC
             new DaylightSaving("N.A. Central Time", 1, new ComplexDate(Months.Mar, Days.Sun, 2, null,2), new ComplexDate(Months.Nov, Days.Sun, 1, null,2), -6, -6);
             new DaylightSaving("Mexican Central Time", 1, new ComplexDate(Months.Apr, Days.Sun, 1, null,2), new ComplexDate(Months.Oct, Days.Sun, null, 1,2), -6, -6);
             new DaylightSaving("Eastern Time", 1, new ComplexDate(Months.Mar, Days.Sun, 2, null,2), new ComplexDate(Months.Nov, Days.Sun, 1, null,2), -5, -5);
-            // Rules with -1 in the second argument have a start month later in the year than the
-            // end month. These are the southern-hemisphere rules, where the saving period spans
-            // the new year.
-            new DaylightSaving("Chile Time", -1, new ComplexDate(Months.Oct, Days.Sun, 2, null,4), new ComplexDate(Months.Mar, Days.Sun, 2, null,3), -4, -4);
+            // Southern-hemisphere rules have a start month later in the year than the end month:
+            // the saving period crosses the new year.
+            new DaylightSaving("Chile Time", 1, new ComplexDate(Months.Oct, Days.Sun, 2, null,4), new ComplexDate(Months.Mar, Days.Sun, 2, null,3), -4, -4);
             new DaylightSaving("Atlantic", 1, new ComplexDate(Months.Mar, Days.Sun, 2, null, 2), new ComplexDate(Months.Nov, Days.Sun, 1,null, 2),-4,-4);
             new DaylightSaving("Newfoundland Time", 1, new ComplexDate(Months.Mar, Days.Sun, 2, null,2), new ComplexDate(Months.Nov, Days.Sun, 1,null, 2), -3.5f, -3.5f);
 
@@ -640,13 +639,13 @@ namespace WorldClockPC
             // European Union changes at 1:00 GMT (where GMT is the time in London), so I had to kluge it
             new DaylightSaving("European Union", 1, new ComplexDate(Months.Mar, Days.Sun, null, 1,1), new ComplexDate(Months.Oct, Days.Sun, null, 1,1), -1f, 2f);
 
-            // The Australian and New Zealand rules follow the same -1 pattern, with the saving
+            // The Australian and New Zealand rules cross the new year too, with the saving
             // period starting in September or October and ending in March or April.
-            new DaylightSaving("Australian Western Time",-1,  new ComplexDate(Months.Oct, Days.Sun, null, 1, 2), new ComplexDate(Months.Mar, Days.Sun, null, 1, 2), 8,8);
-            new DaylightSaving("Australian Central Time", -1, new ComplexDate(Months.Oct, Days.Sun, 1, null, 2), new ComplexDate(Months.Apr, Days.Sun, null, 1, 2), 9.5f, 9.5f);
-            new DaylightSaving("Australian Eastern Time", -1, new ComplexDate(Months.Oct, Days.Sun, 1, null, 2), new ComplexDate(Months.Apr, Days.Sun, null, 1, 2), 10, 10);
+            new DaylightSaving("Australian Western Time",1,  new ComplexDate(Months.Oct, Days.Sun, null, 1, 2), new ComplexDate(Months.Mar, Days.Sun, null, 1, 2), 8,8);
+            new DaylightSaving("Australian Central Time", 1, new ComplexDate(Months.Oct, Days.Sun, 1, null, 2), new ComplexDate(Months.Apr, Days.Sun, null, 1, 2), 9.5f, 9.5f);
+            new DaylightSaving("Australian Eastern Time", 1, new ComplexDate(Months.Oct, Days.Sun, 1, null, 2), new ComplexDate(Months.Apr, Days.Sun, null, 1, 2), 10, 10);
 
-            new DaylightSaving("New Zealand Time", -1, new ComplexDate(Months.Sep, Days.Sun, null, 1, 2), new ComplexDate(Months.Apr, Days.Sun, 1, null, 2), 12, 12.75f);
+            new DaylightSaving("New Zealand Time", 1, new ComplexDate(Months.Sep, Days.Sun, null, 1, 2), new ComplexDate(Months.Apr, Days.Sun, 1, null, 2), 12, 12.75f);
 
             int index = 0;
             // maCountries is a flat list of name/code pairs, so its length must stay even. If a

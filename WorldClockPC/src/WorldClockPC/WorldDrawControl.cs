@@ -2337,8 +2337,8 @@ namespace WorldClockPC
         }
 
         /// <summary>
-        /// Default uses the location's own rule; On forces one hour, negative in the southern
-        /// hemisphere; Off gives zero. The result is whole hours in minutes, so fractional offsets
+        /// Default uses the location's own rule; On forces one hour in either hemisphere; Off
+        /// gives zero. The result is whole hours in minutes, so fractional offsets
         /// are cut.
         /// </summary>
         public int GetDSToffsetInMinutes(int index, DateTime date)
@@ -2350,14 +2350,7 @@ namespace WorldClockPC
                 daylightSavingsOffset = maLocations[index].Location.DSToffset(date);
                 break;
 		        case dstOptions.On:
-		            if(maLocations[index].Location.Position.Y >= 0)
-                    {
-			            daylightSavingsOffset = 1;
-                    }
-		            else 
-		            {
-			            daylightSavingsOffset = -1;
-		            }
+		            daylightSavingsOffset = 1;
 		            break;
                 case dstOptions.Off:
                     break;
